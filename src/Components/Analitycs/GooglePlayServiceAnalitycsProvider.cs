@@ -1,0 +1,30 @@
+/*
+ * Sends a batch of event counts to Google Play Games, adding each dictionary value to the event
+ * whose id is its key.
+ */
+using System.Collections.Generic;
+using UnityEngine;
+using GooglePlayGames;
+using GooglePlayEvents = GooglePlayGames.BasicApi.Events;
+
+
+namespace Components.Analitycs
+{
+	public class GooglePlayServiceAnalitycsProvider : IAnalitycsProvider
+	{
+		public void SendAnalitycs(Dictionary<string,int> eventsValues)
+		{
+			if (eventsValues == null || eventsValues.Count == 0) {
+				Debug.Log ("[GameAnalitycs]: Nothing to send");
+				return;
+			}
+			// Events are dropped, not queued, when the player is not signed in.
+			if (!PlayGamesPlatform.Instance.IsAuthenticated ()) {
+				Debug.Log ("[GameAnalitycs]: Play Platform not init");
+				return;
+			}
+			foreach (var item in eventsValues)
+				PlayGamesPlatform.Instance.Events.IncrementEvent (item.Key, (uint)item.Value);
+		}
+	}
+}
