@@ -1,7 +1,7 @@
 /*
  * Shakes the camera by rotating it randomly about x and y by an amount that fades as the shake
  * duration decays, then resets the rotation. Start keeps the inspector amount and duration, so
- * ShakeCamera can restore them and stop a Shake that is already running.
+ * ShakeCamera can restore them, stop a Shake that is already running and start a new one.
  */
 using UnityEngine;
 using System.Collections;
@@ -50,6 +50,7 @@ public class CameraShake : MonoBehaviour
             StopCoroutine("Shake");
             isRunning = false;
         }
+        StartCoroutine("Shake");
     }
 
     private IEnumerator Shake()

@@ -85,6 +85,7 @@ namespace Components
 
         public void MuteMusic(bool musicEnabled)
         {
+            _isMusicEnabled = musicEnabled;
             if (musicEnabled)
             {
                 _audioMixer.SetFloat(SoundVol, _defaultMusicValue);
@@ -97,6 +98,7 @@ namespace Components
 
         public void MuteSound(bool soundEnabled)
         {
+            _isSoundEnabled = soundEnabled;
             if (soundEnabled)
             {
                 _audioMixer.SetFloat(SfxVol, _defaultSoundValue);

@@ -18,8 +18,8 @@ namespace Utils
         /// Known leaderboard ids; PostScore matches against them to pick which PlayerPrefs total to
         /// read and write.
         /// </summary>
-        private const string LumberContestLeaderboardId = "YOUR_LUMBER_CONTEST_LEADERBOARD_ID";
-        private const string BearHuntLeaderboardId = "YOUR_BEAR_HUNT_LEADERBOARD_ID";
+        private const string LumberContestLeaderboardId = "LEADERBOARD_TREES";
+        private const string BearHuntLeaderboardId = "LEADERBOARD_BEARS";
         private const string ArcadeLeaderboardId = "YOUR_ARCADE_LEADERBOARD_ID";
 
         /// <summary>

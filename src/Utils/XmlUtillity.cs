@@ -1,6 +1,7 @@
 /*
  * Converts objects to and from XML with XmlSerializer, reading from a TextAsset, a file path or a
- * string. Each call builds its own serializer and disposes its reader or writer.
+ * string. Each call builds its own serializer and disposes its reader or writer. All of them are
+ * extension methods, so they can also be called on the object, asset or string itself.
  */
 using System.IO;
 using System.Xml.Serialization;
@@ -10,7 +11,7 @@ namespace Utils
 {
     public static class XmlUtillity
     {
-        public static string ToXmlString<T>(T t)
+        public static string ToXmlString<T>(this T t)
         {
             // T must be a type XmlSerializer accepts, such as a public type with a parameterless
             // constructor; otherwise this constructor throws.
@@ -24,7 +25,7 @@ namespace Utils
             return xml;
         }
 
-        public static T FromTextAsset<T>(TextAsset asset)
+        public static T FromTextAsset<T>(this TextAsset asset)
         {
             T toReturn;
             using (StringReader sr = new StringReader(asset.text))
@@ -41,7 +42,7 @@ namespace Utils
         /// path is a file-system path, not a Resources path; a missing file throws when the reader
         /// opens.
         /// </summary>
-        public static T ReadXml<T>(string path)
+        public static T ReadXml<T>(this string path)
         {
             T toReturn;
             //Read a text file
@@ -53,7 +54,7 @@ namespace Utils
             return toReturn;
         }
 
-        public static T ReadXmlFromString<T>(string xmlString)
+        public static T ReadXmlFromString<T>(this string xmlString)
         {
             T toReturn;
             //Read a string

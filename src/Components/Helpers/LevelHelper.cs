@@ -8,10 +8,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Components.Data;
 using Extentions.Monads;
 using Data;
-using Data.Parsers;
 using UnityEngine;
 using UnityEngine.UI;
 using Utils;
@@ -184,7 +182,7 @@ namespace Components.Helpers
         }
 
         public LevelMetas LoadDefaultLevelMetas() {
-            return LoadFromTextAsset<Data.LevelMetas>(LevelMetasAssetName);
+            return LoadFromTextAsset<LevelMetas>(LevelMetasAssetName);
         }
 
         /// <summary>

@@ -76,6 +76,10 @@ namespace Components.Integrations
 
         private void OnApplicationPause(bool t)
         {
+            if (t)
+            {
+                StartCoroutine(YieldingWork());
+            }
         }
 
         private bool _savedToCloud;

@@ -76,17 +76,17 @@ namespace Components.Integrations
         {
             if (IsSameString(e.purchasedProduct.definition.id, OfferN1))
             {
-                CurrencyWallet.GetCurrencyWallet(0).Deposit(OfferN1Value);
+                CurrencyWallet.GetCurrencyWallet(CurrencyType.Soft).Deposit(OfferN1Value);
             } else 
             
             if (IsSameString(e.purchasedProduct.definition.id, OfferN2))
             {
-                CurrencyWallet.GetCurrencyWallet(0).Deposit(OfferN2Value);
+                CurrencyWallet.GetCurrencyWallet(CurrencyType.Soft).Deposit(OfferN2Value);
             } else 
             
             if (IsSameString(e.purchasedProduct.definition.id, OfferN3))
             {
-                CurrencyWallet.GetCurrencyWallet(0).Deposit(OfferN3Value);
+                CurrencyWallet.GetCurrencyWallet(CurrencyType.Soft).Deposit(OfferN3Value);
             } else
             if (IsSameString(e.purchasedProduct.definition.id, NoAds))
             {

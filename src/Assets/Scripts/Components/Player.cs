@@ -10,7 +10,7 @@
 using System;
 using Components;
 using Assets.Scripts.Components.Trees;
-using Assets.Scripts.Utils.SceneLoadUtility;
+using static Assets.Scripts.Utils.SceneLoadUtility;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Components.UI.Views;

@@ -184,8 +184,8 @@ namespace Components.UI.Views
 				public override void Initialize()
 				{
 						base.Initialize();
-						this.Ballance.Value = Data.CurrencyWallet.GetCurrencyWallet(Data.CurrencyType.Tokens).Balance;
-						Data.CurrencyWallet.GetCurrencyWallet(Data.CurrencyType.Tokens).BallanceChanged +=
+						this.Ballance.Value = Data.CurrencyWallet.GetCurrencyWallet(Data.CurrencyType.Soft).Balance;
+						Data.CurrencyWallet.GetCurrencyWallet(Data.CurrencyType.Soft).BallanceChanged +=
 						(ballance) => { this.Ballance.Value = ballance; };
 
 						ResourceDictionary.SetConfiguration(L18N.GetSavedLanguage());
@@ -233,6 +233,7 @@ namespace Components.UI.Views
 								{
 										if (results.Equals(ShowResult.Finished))
 										{
+												Analitycs.AnalitycEvents.Increment(Analitycs.AnalitycEvents.UseReviveByAd);
 												this.RevivePlayer(ReviveType.Ad, () => { });
 										}
 								});
@@ -331,8 +332,9 @@ namespace Components.UI.Views
 				private void ReviveViaCoins()
 				{
 						Debug.Log("Revive by coins");
-						if (Data.CurrencyWallet.GetCurrencyWallet(Data.CurrencyType.Tokens).TryWithdraw(ArcadeMode.ReviveCost))
+						if (Data.CurrencyWallet.GetCurrencyWallet(Data.CurrencyType.Soft).TryWithdraw(ArcadeMode.ReviveCost))
 						{
+								Analitycs.AnalitycEvents.Increment(Analitycs.AnalitycEvents.UseReviveByCoins);
 								this.RevivePlayer(ReviveType.Money, () => { });
 								Integrations.AdvertisementHelper.IncrementRate();
 						}
@@ -696,7 +698,7 @@ namespace Components.UI.Views
 
 						// The coin button also needs the balance to cover ArcadeMode.ReviveCost.
 						bool canAfford =
-								Data.CurrencyWallet.GetCurrencyWallet(Data.CurrencyType.Tokens).CanAfford(ArcadeMode.ReviveCost);
+								Data.CurrencyWallet.GetCurrencyWallet(Data.CurrencyType.Soft).CanAfford(ArcadeMode.ReviveCost);
 
 						if (this._tries < MaxTries && canAfford)
 						{
@@ -758,7 +760,7 @@ namespace Components.UI.Views
 				/// </summary>
 				private void BuyReviveForCoins()
 				{
-						Data.CurrencyWallet wallet = Data.CurrencyWallet.GetCurrencyWallet(Data.CurrencyType.Tokens);
+						Data.CurrencyWallet wallet = Data.CurrencyWallet.GetCurrencyWallet(Data.CurrencyType.Soft);
 						bool success = wallet.TryWithdraw(ReviveCost);
 						if (success)
 						{

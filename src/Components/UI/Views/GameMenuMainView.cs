@@ -13,9 +13,8 @@ using MarkLight;
 using UnityEngine;
 using MarkLight.Views.UI;
 using Assets.Scripts.Components;
-using Assets.Scripts.Controllers;
 using Assets.Scripts.Utils;
-using Assets.Scripts.Utils.SceneLoadUtility;
+using static Assets.Scripts.Utils.SceneLoadUtility;
 using Components.Helpers;
 using Components.Integrations;
 using Data;
@@ -61,7 +60,7 @@ namespace Components.UI.Views
         private Subscription _endLevelEventId;
         private Subscription _reloadScreenEventId;
         /// <summary>
-        /// Mirrors the gold wallet balance for binding. It is copied in Initialize and kept current
+        /// Mirrors the coin wallet balance for binding. It is copied in Initialize and kept current
         /// by the wallet's BallanceChanged event.
         /// </summary>
         public _int Ballance;
@@ -98,8 +97,8 @@ namespace Components.UI.Views
 
             // The handler only sees changes made after it subscribes, so the current balance is
             // copied first.
-            Ballance.Value = Data.CurrencyWallet.GetCurrencyWallet(Data.Currency.Gold).Balance;
-            Data.CurrencyWallet.GetCurrencyWallet(Data.Currency.Gold).BallanceChanged += (ballance =>
+            Ballance.Value = Data.CurrencyWallet.GetCurrencyWallet(Data.CurrencyType.Soft).Balance;
+            Data.CurrencyWallet.GetCurrencyWallet(Data.CurrencyType.Soft).BallanceChanged += (ballance =>
             {
                 Ballance.Value = ballance;
             });

@@ -5,7 +5,6 @@
  * open when its level is offered or bought.
  */
 using System;
-using Assets.Scripts.Controllers;
 using Components.Helpers;
 using Data;
 using MarkLight;

@@ -1,9 +1,12 @@
 /*
- * List view for a location's levels. Static XmlSerializer helpers turn objects into XML text and
- * read them back from a string, a file path or a TextAsset, and StartLevel forwards a button press
- * to the LeverStartLoad event.
+ * List view for a location's levels. On Initialize it asks the event hub ("DeliverSets") for the
+ * level set of its Group, Group 1 being Set_0, and fills Levels with the answer. Static
+ * XmlSerializer helpers turn objects into XML text and read them back from a string, a file path
+ * or a TextAsset, and StartLevel forwards a button press to the LeverStartLoad event, which hands
+ * the button's Level on to the hub as EventTypes.LevelClicked.
  */
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Xml.Serialization;
 using MarkLight;
@@ -21,12 +24,12 @@ namespace Components.UI.Views
         public Data.Location Location;
 
         /// <summary>
-        /// Initialized with an empty handler so that StartLevel can raise it when nothing else is
-        /// subscribed.
+        /// Initialized with the handler that publishes the clicked button's Level, so StartLevel
+        /// can raise it when nothing else is subscribed.
         /// </summary>
         public event Action<Button> LeverStartLoad = button =>
         {
-            
+            NEvents.EventHub.Current.Publish(EventTypes.LevelClicked, button.Item.Value as Data.Level);
         };
 
         public override void Initialize()
@@ -36,6 +39,7 @@ namespace Components.UI.Views
             {
                 UnityEngine.Debug.Log(Location.Key);
             }
+            PopulateList();
         }
 
         /// <summary>
@@ -84,11 +88,14 @@ namespace Components.UI.Views
 
         void GetLevelsByGroup(int group)
         {
+            NEvents.EventHub.Current.Publish<string, Action<List<Data.Level>>>("DeliverSets", "Set_" + (group - 1),
+                levels => levels.ForEach(level => Levels.Add(level)));
         }
 
         void PopulateList()
         {
             Levels = new ObservableList<Data.Level>();
+            GetLevelsByGroup(Group);
         }
 
         public void StartLevel(Button button)

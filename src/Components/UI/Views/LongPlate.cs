@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace Components.UI.Views
 {
-    public class LongPlate : MarkLight.Views.UI.Plate
+    public class LongPlate : Plate
     {
         public _bool IsGroupAcive;
 

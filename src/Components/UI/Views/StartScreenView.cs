@@ -5,7 +5,7 @@
  * lets the loader complete the scene change.
  */
 using System;
-using Assets.Scripts.Utils.SceneLoadUtility;
+using static Assets.Scripts.Utils.SceneLoadUtility;
 using MarkLight;
 using MarkLight.Animation;
 using MarkLight.Views.UI;
@@ -38,7 +38,7 @@ namespace Components.UI.Views
 
         protected void Start()
         {
-            _loader = new AsyncSceneLoader(SceneIndヲ.MAIN_GAME_UI, LoadSceneMode.Single);
+            _loader = new AsyncSceneLoader(SceneIndex.MAIN_GAME_UI, LoadSceneMode.Single);
             _loader.LevelLoaded += OnLoadSuccess;
             this.StartCoroutine(_loader.LoadAsync());
         }

@@ -1,7 +1,7 @@
 /*
  * Character shop that makes one StoreItem per hero in the "Heroes" resource. A hero starts
  * unlocked when its State is "Unlocked" or its Id is in the purchase history saved under
- * "heroes_purchases". Purchases run through a StoreTransactionManager on coin wallet 0; success
+ * "heroes_purchases". Purchases run through a StoreTransactionManager on the coin wallet; success
  * unlocks the item, refreshes the list and records the Id. Failure opens the coin shop and fires
  * OnBuyReject. Selecting a hero saves it as the skin and runs Callback.
  */
@@ -80,7 +80,7 @@ namespace Components.UI.Views
                 StoreItems.Add(storeItem);
             }
 
-            var wallet = CurrencyWallet.GetCurrencyWallet(0);
+            var wallet = CurrencyWallet.GetCurrencyWallet(CurrencyType.Soft);
             _storeTransactionManager = new StoreTransactionManager(StoreItems, wallet);
 
             // Created after the loop, so with no saved history it starts empty and is ready for
@@ -128,6 +128,7 @@ namespace Components.UI.Views
             if (success)
             {
                 storeItem.Locked = false;
+                Analitycs.AnalitycEvents.Increment(Analitycs.AnalitycEvents.CharacterBought);
                 // Tells the bound list to redraw this item in its new unlocked state.
                 StoreItems.ItemModified(storeItem);
                 Debug.Log("Purchase successful");

@@ -387,6 +387,7 @@ namespace Components.UI.Views
 				var buyed = StoryMode.BuyLevel(levelItemView.Level.Cost);
 				if (buyed)
 				{
+					Analitycs.AnalitycEvents.Increment(Analitycs.AnalitycEvents.UnlockLevelByCoins);
 					levelItemView.SetLevelOpen();
 					var id = levelItemView.Level.Id;
 					foreach (var view in LevelViews)
@@ -703,9 +704,10 @@ namespace Components.UI.Views
 
 		public void OnOfferAplly()
 		{
-			// Branches the other way from OnOfferDenied: a dead player sees the results, otherwise
-			// the level restarts.
-			if (_playerIsDead)
+			// Starts the no_ads purchase, then routes like OnOfferDenied: after a level end it shows
+			// the results; after a death it restarts the level.
+			_iapManager.BuyProduct(IAPManager.NoAds);
+			if (!_playerIsDead)
 			{
 				SetScreen(ResultScreen);
 			}

@@ -12,7 +12,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using Assets.Scripts.Utils.SceneLoadUtility;
+using static Assets.Scripts.Utils.SceneLoadUtility;
 using Components;
 using Components.Integrations;
 using Components.UI.Views;
@@ -64,8 +64,8 @@ namespace Assets.Scripts.Components.UI.Views
         private AsyncSceneLoader _loader;
 
         /// <summary>
-        /// Seeded from wallet 0 in Initialize and kept in step by the BallanceChanged handler added
-        /// there.
+        /// Seeded from the coin wallet in Initialize and kept in step by the BallanceChanged handler
+        /// added there.
         /// </summary>
         public _int Ballance;
 
@@ -112,6 +112,8 @@ namespace Assets.Scripts.Components.UI.Views
         public Label ItemPurchaseLabel1;
         public Label ItemPurchaseLabel2;
         private IAPManager _iapManager;
+        private NEvents.Subscription _deliverSetsSubscription;
+        private NEvents.Subscription _levelClickedSubscription;
 
 
         public override void Initialize()
@@ -126,9 +128,9 @@ namespace Assets.Scripts.Components.UI.Views
             _loader.LevelLoaded += LevelWasLoaded;
 
 
-            // Wallet 0 is the same coin wallet StoreView buys with.
-            Ballance.Value = CurrencyWallet.GetCurrencyWallet(0).Balance;
-            CurrencyWallet.GetCurrencyWallet(0).BallanceChanged +=
+            // The same coin wallet StoreView buys with.
+            Ballance.Value = CurrencyWallet.GetCurrencyWallet(CurrencyType.Soft).Balance;
+            CurrencyWallet.GetCurrencyWallet(CurrencyType.Soft).BallanceChanged +=
                 (ballance) => { Ballance.Value = ballance; };
 
             TryInititializeSwipeModule();
@@ -169,7 +171,7 @@ namespace Assets.Scripts.Components.UI.Views
 
             // Subscribes only in play mode, not when the view initializes in the editor.
             if (Application.isPlaying)
-                NEvents.EventHub.Current.Subscribe<string, Action<List<Level>>>("DeliverSets", GetLevelPackForSet);
+                _deliverSetsSubscription = NEvents.EventHub.Current.Subscribe<string, Action<List<Level>>>("DeliverSets", GetLevelPackForSet);
 
             ResolveVisibilityOfArrows();
 
@@ -446,7 +448,7 @@ namespace Assets.Scripts.Components.UI.Views
         {
          
             ViewFieldAnimator.UseUnscaleDeltaTime = true;
-            NEvents.EventHub.Current.Subscribe<Level>(global::Components.EventTypes.LevelClicked, HandleLevelItemClick);
+            _levelClickedSubscription = NEvents.EventHub.Current.Subscribe<Level>(global::Components.EventTypes.LevelClicked, HandleLevelItemClick);
             // Shows the "Throttle" page and keeps navigation disabled until Throttle finishes.
             MainViewSwitcher.SwitchTo("Throttle", false);
             LeftRegion.IsActive.Value = false;
@@ -463,6 +465,15 @@ namespace Assets.Scripts.Components.UI.Views
         private void Update()
         {
             this._loader.UpdateProgress();
+        }
+
+        /// <summary>
+        /// The hub outlives the scene, so this menu's answers and level-click handler leave with it.
+        /// </summary>
+        private void OnDestroy()
+        {
+            NEvents.EventHub.Current.Unsubscribe(_deliverSetsSubscription);
+            NEvents.EventHub.Current.Unsubscribe(_levelClickedSubscription);
         }
 
         /// <summary>
@@ -581,7 +592,7 @@ namespace Assets.Scripts.Components.UI.Views
 
         public void GoToArcade()
         {
-            SceneLoadUtility.LoadAsSingle(SceneIndヲ.WIP);
+            LoadAsSingle(global::Utils.SceneIndex.WIP);
         }
         /// <summary>
         /// Each buy button uses the same product ID that GetManager reads to fill that button's

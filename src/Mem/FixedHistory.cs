@@ -1,0 +1,41 @@
+/*
+ * A history that keeps at most the given number of entries: Save adds one and drops the oldest
+ * when full, Restore steps back one, and Current is the latest entry, or the default when empty.
+ */
+using System.Collections.Generic;
+
+namespace Mem
+{
+    public class FixedHistory<T>
+    {
+        private readonly int _count;
+        private readonly List<T> _entries = new List<T>();
+
+        public FixedHistory(int count)
+        {
+            _count = count;
+        }
+
+        public T Current
+        {
+            get { return _entries.Count > 0 ? _entries[_entries.Count - 1] : default(T); }
+        }
+
+        public void Save(T entry)
+        {
+            _entries.Add(entry);
+            if (_entries.Count > _count)
+            {
+                _entries.RemoveAt(0);
+            }
+        }
+
+        public void Restore()
+        {
+            if (_entries.Count > 0)
+            {
+                _entries.RemoveAt(_entries.Count - 1);
+            }
+        }
+    }
+}

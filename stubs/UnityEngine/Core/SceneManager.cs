@@ -1,0 +1,102 @@
+// Stand-in for Unity's SceneManager: the build list that EngineHost.AddScene fills; loads happen at the end of a frame.
+using System;
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode
+    {
+        Single,
+        Additive
+    }
+
+    public struct Scene
+    {
+        internal Scene(int buildIndex, string name)
+        {
+            this.buildIndex = buildIndex;
+            this.name = name;
+        }
+
+        public int buildIndex { get; }
+        public string name { get; }
+
+        public static bool operator ==(Scene a, Scene b) { return a.buildIndex == b.buildIndex && a.name == b.name; }
+        public static bool operator !=(Scene a, Scene b) { return !(a == b); }
+        public override bool Equals(object obj) { return obj is Scene s && s == this; }
+        public override int GetHashCode() { return buildIndex; }
+    }
+
+    public static class SceneManager
+    {
+        public static event Action<Scene, LoadSceneMode> sceneLoaded;
+
+        public static int sceneCountInBuildSettings { get { return EngineHost._scenes.Count; } }
+
+        public static Scene GetActiveScene()
+        {
+            return EngineHost._activeScene;
+        }
+
+        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
+        {
+            Queue(sceneBuildIndex, mode);
+        }
+
+        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+        {
+            Queue(IndexOf(sceneName), mode);
+        }
+
+        /// <summary>Progress holds at 0.9 until allowSceneActivation; the scene then loads at the end of the frame.</summary>
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
+        {
+            return Queue(sceneBuildIndex, mode);
+        }
+
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
+        {
+            return Queue(IndexOf(sceneName), mode);
+        }
+
+        private static int IndexOf(string name)
+        {
+            foreach (var pair in EngineHost._scenes)
+            {
+                if (pair.Value.Item1 == name)
+                {
+                    return pair.Key;
+                }
+            }
+            return -1;
+        }
+
+        private static AsyncOperation Queue(int index, LoadSceneMode mode)
+        {
+            if (!EngineHost._scenes.ContainsKey(index))
+            {
+                Debug.LogError("Scene with build index " + index + " couldn't be loaded because it has not been added to the build settings");
+                return null;
+            }
+            var op = new AsyncOperation { _scene = index, _single = mode == LoadSceneMode.Single };
+            EngineHost._loads.Add(op);
+            return op;
+        }
+
+        internal static void RaiseLoaded(Scene scene, LoadSceneMode mode)
+        {
+            try
+            {
+                sceneLoaded?.Invoke(scene, mode);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
+        }
+
+        internal static void Reset()
+        {
+            sceneLoaded = null;
+        }
+    }
+}

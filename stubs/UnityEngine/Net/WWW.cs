@@ -1,0 +1,61 @@
+// Stand-in for Unity's WWW: a real HTTP GET (HttpClient, which honours the proxy environment
+// variables) run on a background task; a coroutine yielding it waits until the answer is in.
+using System;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+    public class WWW : CustomYieldInstruction
+    {
+        private static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
+
+        private volatile bool _isDone;
+
+        public WWW(string url)
+        {
+            this.url = url;
+            Task.Run(async () =>
+            {
+                try
+                {
+                    using (var response = await Client.GetAsync(url))
+                    {
+                        bytes = await response.Content.ReadAsByteArrayAsync();
+                        if (!response.IsSuccessStatusCode)
+                        {
+                            error = (int)response.StatusCode + " " + response.ReasonPhrase;
+                        }
+                    }
+                }
+                catch (Exception e)
+                {
+                    error = e.GetBaseException().Message;
+                }
+                _isDone = true;
+            });
+        }
+
+        public string url { get; private set; }
+
+        /// <summary>Null while running and after a successful answer.</summary>
+        public string error { get; private set; }
+
+        public byte[] bytes { get; private set; } = new byte[0];
+
+        public string text
+        {
+            get { return System.Text.Encoding.UTF8.GetString(bytes); }
+        }
+
+        public bool isDone
+        {
+            get { return _isDone; }
+        }
+
+        public override bool keepWaiting
+        {
+            get { return !_isDone; }
+        }
+    }
+}

@@ -1,0 +1,91 @@
+// Stand-in for Unity's UnityEngine.UI parts the scripts use: Text, Button (a click on it invokes
+// onClick) and Slider (its value kept within its range, changes reported to onValueChanged).
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : UIBehaviour
+    {
+        public Color color { get; set; } = Color.white;
+    }
+
+    public abstract class MaskableGraphic : Graphic
+    {
+    }
+
+    public class Text : MaskableGraphic
+    {
+        public string text { get; set; } = string.Empty;
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable { get; set; } = true;
+    }
+
+    public class Button : Selectable, IPointerClickHandler
+    {
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+
+        public void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsActive() && interactable)
+            {
+                onClick.Invoke();
+            }
+        }
+    }
+
+    public class Slider : Selectable
+    {
+        public class SliderEvent : UnityEvent<float>
+        {
+        }
+
+        private float _minValue;
+        private float _maxValue = 1f;
+        private float _value;
+
+        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+
+        public float minValue
+        {
+            get { return _minValue; }
+            set
+            {
+                _minValue = value;
+                this.value = _value;
+            }
+        }
+
+        public float maxValue
+        {
+            get { return _maxValue; }
+            set
+            {
+                _maxValue = value;
+                this.value = _value;
+            }
+        }
+
+        /// <summary>Clamped to the range; a change is reported to onValueChanged.</summary>
+        public float value
+        {
+            get { return _value; }
+            set
+            {
+                float clamped = Mathf.Clamp(value, _minValue, _maxValue);
+                if (clamped != _value)
+                {
+                    _value = clamped;
+                    onValueChanged.Invoke(clamped);
+                }
+            }
+        }
+    }
+}
