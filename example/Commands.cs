@@ -96,6 +96,11 @@ namespace Example
             {
                 view.SimulateMouseDown();
             }
+            if (how == "click")
+            {
+                // A finger rests at least a frame between down and up.
+                EngineHost.Step();
+            }
             if (how != "press")
             {
                 view.SimulateMouseUp();

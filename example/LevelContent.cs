@@ -25,7 +25,7 @@ namespace Example
     public static partial class Scenes
     {
         /// <summary>
-        /// Level of a location: about 115 units long. Odd variants have a fourth tree; the
+        /// Level of a location: about 125 units long. Odd variants have a fourth tree; the
         /// first level of the first location opens a hint near the start.
         /// </summary>
         public static GameObject LevelPrefab(int location, int variant)
@@ -38,8 +38,9 @@ namespace Example
             level.AddComponent<SceneSettings>().CameraSize = 7f + 0.5f * location;
             level.AddComponent<LevelStars>().Set("_firstStar", 1).Set("_secondStar", trees - 1).Set("_thirdStar", trees);
 
-            // Ground boxes (from, to, top); the gaps are a pit under the bridge and the lift's shaft.
-            foreach (var g in new[] { (-10f, 68f, 0f), (74f, 80f, -0.2f), (82f, 88f, -0.4f), (92f, 116f, -0.7f) })
+            // Ground boxes (from, to, top); the gaps are a pit under the bridge, a bouncing pad
+            // and the lift's shaft.
+            foreach (var g in new[] { (-10f, 74f, 0f), (80f, 89f, -0.2f), (91f, 97f, -0.4f), (101f, 125f, -0.7f) })
             {
                 Block("Ground", root, (g.Item1 + g.Item2) / 2f, g.Item3 - 5f, g.Item2 - g.Item1, 10f, "Ground", "Platform");
             }
@@ -59,23 +60,23 @@ namespace Example
                 Tree(root, 16f, 0f, false);
             }
             Crate(root, 19f);
-            Bear(root, 25f, null);
+            Bear(root, 30f, null);
             // A bear patrolling right walks into a trap before the player comes by.
-            Bear(root, 31f, new[] { Child("Waypoint", root, 36f, 1f), Child("Waypoint", root, 28f, 1f) });
-            BearTrap(root, 33.5f);
-            Skunk(root, 40f);
-            HiveTree(root, 45f);
-            Saw(root, 52f);
-            Sticky(root, 58f);
-            Fence(root, 63f);
-            Bridge(root, 68f, 74f);
-            Tree(root, 77f, -0.2f, true);
-            BouncingPlatform(root, 80f, 82f, -0.3f);
-            Lift(root, 88f, 92f);
-            Tree(root, 97f, -0.7f, false);
-            Block("Climbable Wall", root, 103f, 2.3f, 1f, 6f, "Ground", "Climbable");
-            Block("EndLevel", root, 108f, 4f, 2f, 10f, "Ignore Raycast", null, typeof(EndLevel)).GetComponent<BoxCollider2D>().isTrigger = true;
-            Block("End Wall", root, 114f, 9f, 1f, 20f, "Ground", null);
+            Bear(root, 35f, new[] { Child("Waypoint", root, 40f, 1f), Child("Waypoint", root, 32f, 1f) });
+            BearTrap(root, 37.5f);
+            Skunk(root, 43f);
+            HiveTree(root, 54f);
+            Saw(root, 60f);
+            Sticky(root, 65f);
+            Fence(root, 70f);
+            Bridge(root, 74f, 80f);
+            Tree(root, 83f, -0.2f, true);
+            BouncingPlatform(root, 89f, 91f, -0.3f);
+            Lift(root, 97f, 101f);
+            Tree(root, 106f, -0.7f, false);
+            Block("Climbable Wall", root, 112f, 2.3f, 1f, 6f, "Ground", "Climbable");
+            Block("EndLevel", root, 117f, 4f, 2f, 10f, "Ignore Raycast", null, typeof(EndLevel)).GetComponent<BoxCollider2D>().isTrigger = true;
+            Block("End Wall", root, 123f, 9f, 1f, 20f, "Ground", null);
             return level;
         }
 

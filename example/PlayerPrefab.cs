@@ -1,7 +1,7 @@
 // The player prefab and the main camera, as the game's prefab and scene files would hold them:
 // components, children, serialized fields, the layer collision matrix, and the animation events
 // of the player's animator controllers (one per hero of Heroes.xml, for the Roster).
-using System;
+using System.Collections.Generic;
 using System.Reflection;
 using Assets.Scripts.Components;
 using Components;
@@ -51,7 +51,7 @@ namespace Example
             var animator = player.AddComponent<Animator>();
             Sounds(player);
 
-            var roster = new System.Collections.Generic.List<Roster.RosterData>();
+            var roster = new List<Roster.RosterData>();
             foreach (var hero in Resources.Load<TextAsset>("Heroes").FromTextAsset<ArrayOfHeroes>().Heroes)
             {
                 var parts = EngineHost.CreatePrefab(hero.Id + " Parts");

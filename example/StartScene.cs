@@ -22,7 +22,9 @@ namespace Example
                 .Set("_achievementsPrefab", achievements)
                 .Set("_leaderboardsPrefab", leaderboards);
 
-            Make("Music", null, typeof(MusicManager)).GetComponent<MusicManager>()
+            var music = Make("Music", null, typeof(MusicManager));
+            music.GetComponent<AudioSource>().loop = true;
+            music.GetComponent<MusicManager>()
                 .Set("_audioMixer", new AudioMixer())
                 .Set("_audioClips", new[] { new AudioClip("MainTheme"), new AudioClip("Lounge"), new AudioClip("InGame") })
                 .Set("_defaultSoundValue", 0f)

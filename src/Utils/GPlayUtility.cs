@@ -18,8 +18,8 @@ namespace Utils
         /// Known leaderboard ids; PostScore matches against them to pick which PlayerPrefs total to
         /// read and write.
         /// </summary>
-        private const string LumberContestLeaderboardId = "LEADERBOARD_TREES";
-        private const string BearHuntLeaderboardId = "LEADERBOARD_BEARS";
+        private const string LumberContestLeaderboardId = "CgkIjNSb3YAdEAIQAw";
+        private const string BearHuntLeaderboardId = "CgkIjNSb3YAdEAIQBA";
         private const string ArcadeLeaderboardId = "YOUR_ARCADE_LEADERBOARD_ID";
 
         /// <summary>

@@ -20,11 +20,9 @@ namespace MarkLight
         internal ViewPresenter Presenter;
         internal View Parent;
         internal View Owner;
-        internal object Item;
         internal bool Held;
         internal bool Initialized;
         internal bool Removed;
-        internal string State = "Default";
         internal readonly List<View> Children = new List<View>();
         internal readonly Dictionary<string, List<Action>> StateSetters = new Dictionary<string, List<Action>>();
 
@@ -40,7 +38,6 @@ namespace MarkLight
         /// </summary>
         public void SetState(string state)
         {
-            State = state;
             List<Action> setters;
             if (StateSetters.TryGetValue(state, out setters))
             {
@@ -138,9 +135,17 @@ namespace MarkLight
 
         private void Raise(ViewAction action)
         {
+            // As the engine's input does, a handler's exception is logged and the tap goes on.
             if (Interactable)
             {
-                action.Trigger();
+                try
+                {
+                    action.Trigger();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
             }
         }
     }

@@ -156,7 +156,7 @@ namespace MarkLight
                 }
                 catch (Exception e)
                 {
-                    Debug.LogError(view.GetType().Name + ".Initialize: " + e);
+                    Debug.LogException(e);
                 }
             }
             foreach (var child in view.Children.ToArray())
@@ -191,7 +191,6 @@ namespace MarkLight
             view.Presenter = this;
             view.Parent = parent;
             view.Owner = owner;
-            view.Item = item;
             view.Id = id ?? string.Empty;
             if (parent != null)
             {
@@ -387,13 +386,19 @@ namespace MarkLight
             return null;
         }
 
+        /// <summary>
+        /// The fields a template can reach: all of the game's, the public ones of MarkLight's views.
+        /// </summary>
         private static IEnumerable<FieldInfo> AllFields(Type type)
         {
             for (; type != null && type != typeof(MonoBehaviour); type = type.BaseType)
             {
                 foreach (var field in type.GetFields(Members))
                 {
-                    yield return field;
+                    if (field.IsPublic || type.Assembly != typeof(View).Assembly)
+                    {
+                        yield return field;
+                    }
                 }
             }
         }

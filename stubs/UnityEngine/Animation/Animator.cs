@@ -9,10 +9,6 @@ namespace UnityEngine
     {
         private readonly List<AnimationEventEntry> _events = new List<AnimationEventEntry>();
 
-        public RuntimeAnimatorController()
-        {
-        }
-
         public RuntimeAnimatorController(string name)
         {
             this.name = name;

@@ -36,10 +36,6 @@ namespace UnityEngine
 
         public bool loop { get; set; }
 
-        public float volume { get; set; } = 1f;
-
-        public bool mute { get; set; }
-
         /// <summary>How many times Play and PlayOneShot started a clip; for the host and tests.</summary>
         [field: System.NonSerialized]
         public int PlayCount { get; private set; }

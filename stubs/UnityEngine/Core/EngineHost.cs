@@ -32,8 +32,12 @@ namespace UnityEngine
         /// <summary>Forgets every object, scene, input, the time and PlayerPrefs (memory only).</summary>
         public static void Reset()
         {
-            foreach (var go in _objects)
+            foreach (var go in _objects.ToArray())
             {
+                if (!go._asset && go.transform._parent == null)
+                {
+                    Lifecycle.Destroy(go);
+                }
                 go._destroyed = true;
                 foreach (var c in go._components)
                 {

@@ -17,21 +17,9 @@ namespace UnityEngine
         internal bool _asset;
         internal bool _dontDestroy;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, false)
         {
             EngineHost.Register(this);
-        }
-
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (var type in components)
-            {
-                AddComponent(type);
-            }
         }
 
         internal GameObject(string name, bool asset)
@@ -45,7 +33,6 @@ namespace UnityEngine
 
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public GameObject gameObject { get { return this; } }
         public Transform transform { get { return (Transform)_components[0]; } }
         public bool activeSelf { get { return _activeSelf; } }
 
@@ -197,21 +184,6 @@ namespace UnityEngine
                     child.gameObject.Collect(list, includeInactive, true);
                 }
             }
-        }
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
         }
 
         /// <summary>Calls the method of that name, whatever its visibility, on every MonoBehaviour here.</summary>

@@ -17,7 +17,6 @@ namespace UnityEngine
         public static float unscaledTime { get { return (float)_realtime; } }
         public static float realtimeSinceStartup { get { return (float)_realtime; } }
         public static float deltaTime { get { return _inFixedStep ? fixedDeltaTime : _deltaTime; } }
-        public static float unscaledDeltaTime { get { return frameCount == 0 ? 0f : FrameSeconds; } }
 
         internal static void Reset()
         {

@@ -8,18 +8,17 @@ namespace UnityEngine
 {
     public class WWW : CustomYieldInstruction
     {
-        private static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) };
-
         private volatile bool _isDone;
 
         public WWW(string url)
         {
-            this.url = url;
             Task.Run(async () =>
             {
                 try
                 {
-                    using (var response = await Client.GetAsync(url))
+                    // A client per request, so it takes the proxy in force now (HttpClient.DefaultProxy).
+                    using (var client = new HttpClient { Timeout = TimeSpan.FromSeconds(15) })
+                    using (var response = await client.GetAsync(url))
                     {
                         bytes = await response.Content.ReadAsByteArrayAsync();
                         if (!response.IsSuccessStatusCode)
@@ -35,8 +34,6 @@ namespace UnityEngine
                 _isDone = true;
             });
         }
-
-        public string url { get; private set; }
 
         /// <summary>Null while running and after a successful answer.</summary>
         public string error { get; private set; }

@@ -1,6 +1,7 @@
 // Stand-in for Unity's 2D colliders (Collider2D, BoxCollider2D, CircleCollider2D), PhysicsMaterial2D
 // and Collision2D: axis-aligned boxes and circles placed at the transform's world position plus
-// offset, scaled by the absolute lossy scale; Physics2D does the work with them.
+// offset, scaled by the absolute lossy scale; Physics2D does the work with them (it uses a
+// material's bounciness; friction is only kept).
 namespace UnityEngine
 {
     public class PhysicsMaterial2D : Object
@@ -8,10 +9,6 @@ namespace UnityEngine
         public float friction { get; set; } = 0.4f;
 
         public float bounciness { get; set; }
-
-        public PhysicsMaterial2D()
-        {
-        }
 
         public PhysicsMaterial2D(string name)
         {
@@ -73,13 +70,11 @@ namespace UnityEngine
     /// <summary>A contact as one side sees it: collider and rigidbody are the other side's.</summary>
     public class Collision2D
     {
-        internal Collision2D(Collider2D collider, Collider2D otherCollider, Rigidbody2D rigidbody,
-            Rigidbody2D otherRigidbody, Vector2 relativeVelocity)
+        internal Collision2D(Collider2D collider, Collider2D otherCollider, Rigidbody2D rigidbody, Vector2 relativeVelocity)
         {
             this.collider = collider;
             this.otherCollider = otherCollider;
             this.rigidbody = rigidbody;
-            this.otherRigidbody = otherRigidbody;
             this.relativeVelocity = relativeVelocity;
         }
 
@@ -88,8 +83,6 @@ namespace UnityEngine
         public Collider2D otherCollider { get; private set; }
 
         public Rigidbody2D rigidbody { get; private set; }
-
-        public Rigidbody2D otherRigidbody { get; private set; }
 
         /// <summary>This side's velocity minus the other side's, at the contact.</summary>
         public Vector2 relativeVelocity { get; private set; }

@@ -13,8 +13,6 @@ namespace UnityEngine
     {
         public Rigidbody2D connectedBody { get; set; }
 
-        public Vector2 anchor { get; set; }
-
         public Vector2 connectedAnchor { get; set; }
 
         public bool autoConfigureConnectedAnchor { get; set; } = true;

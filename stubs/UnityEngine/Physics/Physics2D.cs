@@ -176,13 +176,14 @@ namespace UnityEngine
             }
             float share = aDynamic && bDynamic ? 0.5f : 1f;
             float bounce = Mathf.Max(Bounciness(a.Collider), Bounciness(b.Collider));
+            float friction = (float)System.Math.Sqrt(Friction(a.Collider) * Friction(b.Collider));
             if (aDynamic)
             {
-                Push(a.Body, n * (depth * share), bounce);
+                Push(a.Body, n * (depth * share), bounce, friction);
             }
             if (bDynamic)
             {
-                Push(b.Body, -n * (depth * share), bounce);
+                Push(b.Body, -n * (depth * share), bounce, friction);
             }
         }
 
@@ -191,8 +192,16 @@ namespace UnityEngine
             return collider.sharedMaterial != null ? collider.sharedMaterial.bounciness : 0f;
         }
 
-        /// <summary>Moves the body (and its colliders' shapes) out along n and takes away its velocity into the contact.</summary>
-        private static void Push(Rigidbody2D body, Vector2 delta, float bounce)
+        private static float Friction(Collider2D collider)
+        {
+            return collider.sharedMaterial != null ? collider.sharedMaterial.friction : 0.4f;
+        }
+
+        /// <summary>
+        /// Moves the body (and its colliders' shapes) out along n and takes away its velocity into
+        /// the contact; a body resting on top also loses sideways speed to friction.
+        /// </summary>
+        private static void Push(Rigidbody2D body, Vector2 delta, float bounce, float friction)
         {
             delta = body.Freeze(delta);
             body.position += delta;
@@ -208,6 +217,12 @@ namespace UnityEngine
             if (into < 0f)
             {
                 body.velocity -= n * (into * (-into > BounceThreshold ? 1f + bounce : 1f));
+            }
+            if (n.y > 0.7f)
+            {
+                var v = body.velocity;
+                float slow = friction * Mathf.Abs(gravity.y * body.gravityScale) * Time.fixedDeltaTime;
+                body.velocity = new Vector2(Mathf.Abs(v.x) <= slow ? 0f : v.x - Mathf.Sign(v.x) * slow, v.y);
             }
         }
 
@@ -283,7 +298,7 @@ namespace UnityEngine
                 return;
             }
             var relative = Velocity(self.Body) - Velocity(other.Body);
-            var collision = new Collision2D(other.Collider, self.Collider, other.Body, self.Body, relative);
+            var collision = new Collision2D(other.Collider, self.Collider, other.Body, relative);
             self.Collider.gameObject.SendMessage("OnCollision" + phase + "2D", collision, SendMessageOptions.DontRequireReceiver);
         }
 

@@ -1,30 +1,17 @@
-// Stand-in for Unity's UnityEngine.UI parts the scripts use: Text, Button (a click on it invokes
-// onClick) and Slider (its value kept within its range, changes reported to onValueChanged).
+// Stand-in for Unity's UnityEngine.UI parts the scripts use: Text, Button (a click on an active,
+// enabled one invokes onClick) and Slider (its value kept within its range, changes reported to
+// onValueChanged).
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public abstract class Graphic : UIBehaviour
-    {
-        public Color color { get; set; } = Color.white;
-    }
-
-    public abstract class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Text : MaskableGraphic
+    public class Text : UIBehaviour
     {
         public string text { get; set; } = string.Empty;
     }
 
-    public class Selectable : UIBehaviour
-    {
-        public bool interactable { get; set; } = true;
-    }
-
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : UIBehaviour, IPointerClickHandler
     {
         public class ButtonClickedEvent : UnityEvent
         {
@@ -34,14 +21,14 @@ namespace UnityEngine.UI
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (IsActive() && interactable)
+            if (IsActive())
             {
                 onClick.Invoke();
             }
         }
     }
 
-    public class Slider : Selectable
+    public class Slider : UIBehaviour
     {
         public class SliderEvent : UnityEvent<float>
         {

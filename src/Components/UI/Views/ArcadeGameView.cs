@@ -898,8 +898,8 @@ namespace Components.UI.Views
 
 				/// <summary>
 				/// After the ads screen arrives it waits 1.2 s in real time, shows the ad, and 1.2
-				/// s after any result moves to Results and restores the HUD; the result value is
-				/// ignored.
+				/// s after any result shows the results (best score, revive offers) and restores
+				/// the HUD; the result value is ignored.
 				/// </summary>
 				public void OnSlideInTransitionComplete()
 				{
@@ -913,7 +913,7 @@ namespace Components.UI.Views
 										{
 												this.StartCoroutine(this.MakeDelayRealtime(() =>
 												{
-														this.SetScreen(Results);
+														this.ShowResults();
 														this.Options.IsActive.Value = true;
 														this.CurrencyGroup.IsActive.Value = true;
 														this.ArcadeBestScore.IsActive.Value = true;

@@ -234,10 +234,10 @@ namespace Components.UI.Views
                 // go only to achievements.
                 AchievementHelper.Current.IncrementGroup(PlayerPrefs.GetInt("TreesForLevel", 0),
                     "ACHIEVEMENT_TREES_1", "ACHIEVEMENT_TREES_2", "ACHIEVEMENT_TREES_3", "ACHIEVEMENT_TREES_4", "ACHIEVEMENT_TREES_5");
-                Utils.GPlayUtility.PostScore("LEADERBOARD_TREES", PlayerPrefs.GetInt("TreesForLevel", 0));
+                Utils.GPlayUtility.PostScore("CgkIjNSb3YAdEAIQAw", PlayerPrefs.GetInt("TreesForLevel", 0));
                 AchievementHelper.Current.IncrementGroup(PlayerPrefs.GetInt("BearsForLevel", 0),
                     "ACHIEVEMENT_BEARS_1", "ACHIEVEMENT_BEARS_2", "ACHIEVEMENT_BEARS_3", "ACHIEVEMENT_BEARS_4");
-                Utils.GPlayUtility.PostScore("LEADERBOARD_BEARS", PlayerPrefs.GetInt("BearsForLevel", 0));
+                Utils.GPlayUtility.PostScore("CgkIjNSb3YAdEAIQBA", PlayerPrefs.GetInt("BearsForLevel", 0));
                 AchievementHelper.Current.IncrementGroup(PlayerPrefs.GetInt("SkunksForLevel", 0),
                     "ACHIEVEMENT_SKUNKS_1", "ACHIEVEMENT_SKUNKS_2", "ACHIEVEMENT_SKUNKS_3", "ACHIEVEMENT_SKUNKS_4");
             });

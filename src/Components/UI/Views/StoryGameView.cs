@@ -212,14 +212,14 @@ namespace Components.UI.Views
 													 "ACHIEVEMENT_TREES_4",
 													 "ACHIEVEMENT_TREES_5");
 
-			GPlayUtility.PostScore("LEADERBOARD_TREES", PlayerPrefs.GetInt("TreesForLevel", 0));
+			GPlayUtility.PostScore("CgkIjNSb3YAdEAIQAw", PlayerPrefs.GetInt("TreesForLevel", 0));
 			
 			AchievementHelper.Current.IncrementGroup(PlayerPrefs.GetInt("BearsForLevel", 0),
 			                                         "ACHIEVEMENT_BEARS_1",
 			                                         "ACHIEVEMENT_BEARS_2",
 			                                         "ACHIEVEMENT_BEARS_3",
 			                                         "ACHIEVEMENT_BEARS_4");
-			GPlayUtility.PostScore("LEADERBOARD_BEARS", PlayerPrefs.GetInt("BearsForLevel", 0));
+			GPlayUtility.PostScore("CgkIjNSb3YAdEAIQBA", PlayerPrefs.GetInt("BearsForLevel", 0));
 			
 			AchievementHelper.Current.IncrementGroup(PlayerPrefs.GetInt("SkunksForLevel", 0),
 			                                         "ACHIEVEMENT_SKUNKS_1",

@@ -1,0 +1,44 @@
+// Runs the example's build scenes afresh for a test and feeds it the start's input commands.
+using System;
+using System.IO;
+using Example;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    public sealed class Game
+    {
+        public readonly StringWriter Log = new StringWriter();
+        private readonly Commands _commands;
+
+        /// <summary>A clean engine with the example's scenes, scene loaded and its first frame run.</summary>
+        public Game(int scene, string dataFolder = null)
+        {
+            EngineHost.Reset();
+            Console.SetOut(Log);
+            if (dataFolder != null)
+            {
+                EngineHost.DataFolder = dataFolder;
+            }
+            Scenes.Register();
+            _commands = new Commands(Log);
+            SceneManager.LoadScene(scene);
+            EngineHost.Step();
+        }
+
+        /// <summary>Runs input commands, one a line, and returns what they printed.</summary>
+        public string Do(params string[] commands)
+        {
+            var start = Log.GetStringBuilder().Length;
+            foreach (var command in commands)
+            {
+                _commands.Execute(command);
+            }
+            return Log.ToString().Substring(start);
+        }
+    }
+}

@@ -1,0 +1,271 @@
+// Issue 4: the rules of the classes written this session (wallet, history, hub, cloud save data,
+// store transaction, level data) and the joins made to the first commit's code.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Components;
+using Components.Helpers;
+using Components.UI.Views;
+using Data;
+using GooglePlayGames;
+using GooglePlayGames.BasicApi;
+using GooglePlayGames.BasicApi.SavedGame;
+using MarkLight;
+using Mem;
+using NEvents;
+using UnityEngine;
+using Utils;
+using Xunit;
+
+namespace Tests
+{
+    public class OwnClassesTests
+    {
+        private static CurrencyWallet Coins
+        {
+            get { return CurrencyWallet.GetCurrencyWallet(CurrencyType.Soft); }
+        }
+
+        public OwnClassesTests()
+        {
+            EngineHost.Reset();
+        }
+
+        private static string TempFolder()
+        {
+            return Path.Combine(Path.GetTempPath(), "own-classes-" + Guid.NewGuid().ToString("N"));
+        }
+
+        [Fact]
+        public void WalletTakesOnlyWhatItHoldsReportsEachChangeAndKeepsTheBalance()
+        {
+            var folder = TempFolder();
+            EngineHost.DataFolder = folder;
+            var seen = new List<int>();
+            Action<int> record = seen.Add;
+            Coins.BallanceChanged += record;
+            try
+            {
+                Coins.Deposit(150);
+                Assert.True(Coins.TryWithdraw(100));
+                Assert.False(Coins.TryWithdraw(60));
+                Assert.Equal(50, Coins.Balance);
+                Assert.Equal(0, CurrencyWallet.GetCurrencyWallet(CurrencyType.Wood).Balance);
+                Assert.Equal(new[] { 150, 50 }, seen);
+
+                // A new run reads the balance back from the saved prefs.
+                EngineHost.Reset();
+                Assert.Equal(0, Coins.Balance);
+                EngineHost.DataFolder = folder;
+                Assert.Equal(50, Coins.Balance);
+            }
+            finally
+            {
+                Coins.BallanceChanged -= record;
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void HistoryStepsBackThroughTheScreensAndForgetsTheOldestBeyondItsCapacity()
+        {
+            var history = new FixedHistory<string>(3);
+            foreach (var screen in new[] { "First", "Second", "StoreScreenView", "CurrencyScreen" })
+            {
+                history.Save(screen);
+            }
+            Assert.Equal("CurrencyScreen", history.Current);
+            history.Restore();
+            Assert.Equal("StoreScreenView", history.Current);
+            history.Restore();
+            Assert.Equal("Second", history.Current);
+            history.Restore();
+            Assert.Null(history.Current);
+            history.Restore();
+            Assert.Null(history.Current);
+        }
+
+        [Fact]
+        public void HubCallsTheHandlersOfTheEventAndArgumentsPublishedUntilUnsubscribed()
+        {
+            var hub = EventHub.Current;
+            var calls = new List<string>();
+            var one = hub.Subscribe<int>("HubTest", n => calls.Add("int " + n));
+            var other = hub.Subscribe<string>("HubTest", s => calls.Add("string " + s));
+            var two = hub.Subscribe<string, Action<int>>("HubTest", (s, answer) => answer(s.Length));
+            var elsewhere = hub.Subscribe<int>("HubOther", n => calls.Add("other " + n));
+            try
+            {
+                hub.Publish("HubTest", 7);
+                hub.Publish<string, Action<int>>("HubTest", "Set_0", n => calls.Add("answer " + n));
+                hub.Unsubscribe(one);
+                hub.Publish("HubTest", 8);
+                hub.Publish("HubTest", "x");
+                Assert.Equal(new[] { "int 7", "answer 5", "string x" }, calls);
+            }
+            finally
+            {
+                foreach (var subscription in new[] { one, other, two, elsewhere })
+                {
+                    hub.Unsubscribe(subscription);
+                }
+            }
+        }
+
+        [Fact]
+        public void SaveInfoRestoresTheProgressAndRejectsEmptyOrMalformedData()
+        {
+            var helper = new LevelHelper();
+            var metas = helper.LoadSavedLevelMetas();
+            metas.Metas[1].Locked = false;
+            metas.Metas[0].Stars = 3;
+            helper.Save(metas);
+            PlayerPrefs.SetString(LevelHelper.LevelsKey, "<Locations />");
+            PlayerPrefs.SetString("heroes_purchases", "<PurchaseStory />");
+            PlayerPrefs.SetString(Roster.SkinId, "Hero2");
+            ArcadeMode.SaveBestScore(420);
+            Coins.Deposit(120);
+            CurrencyWallet.GetCurrencyWallet(CurrencyType.Wood).Deposit(7);
+            var expected = PlayerPrefs.Entries().ToList();
+
+            var data = SaveInfo.Serialize(SaveInfo.GatherInfo());
+            EngineHost.Reset();
+            SaveInfo.Deserialize(data).ApplyData();
+
+            Assert.Equal(expected, PlayerPrefs.Entries().ToList());
+            Assert.Equal(3, new LevelHelper().LoadSavedLevelMetas().Metas[0].Stars);
+            Assert.Null(SaveInfo.Deserialize(null));
+            Assert.Null(SaveInfo.Deserialize(new byte[0]));
+            Assert.Null(SaveInfo.Deserialize(Encoding.UTF8.GetBytes("not a save")));
+            Assert.Null(SaveInfo.Deserialize(Encoding.UTF8.GetBytes("<LevelMetas Version=\"1\" />")));
+        }
+
+        [Fact]
+        public void StoreBuysALockedListedItemOnlyWhenTheCoinsCoverIt()
+        {
+            var hero = new StoreItem { Name = "Hero2", Locked = true, Price = 300 };
+            var owned = new StoreItem { Name = "Hero1", Locked = false, Price = 0 };
+            var store = new StoreTransactionManager(new ObservableList<StoreItem> { hero, owned }, Coins);
+            var results = new List<string>();
+            Action<bool, StoreItem> record = (success, item) => results.Add(item.Name + " " + success);
+
+            Coins.Deposit(299);
+            store.PurchaseItem(hero, record);
+            Assert.Equal(299, Coins.Balance);
+            Coins.Deposit(1);
+            store.PurchaseItem(owned, record);
+            store.PurchaseItem(hero, record);
+            Assert.Equal(0, Coins.Balance);
+            Assert.Equal(new[] { "Hero2 False", "Hero1 False", "Hero2 True" }, results);
+        }
+
+        [Fact]
+        public void LevelHelperReadsTheShippedLevelDataAndPrefersTheSavedMetas()
+        {
+            var helper = new LevelHelper();
+            Assert.Null(helper.LoadSavedData());
+            var tree = helper.BuildLevelTree(helper.LoadSavedLevelMetas());
+            // The story map's four pages of eight, only the first level open.
+            Assert.Equal(new[] { "Set_0", "Set_1", "Set_2", "Set_3" }, tree.Keys);
+            Assert.All(tree.Values, set => Assert.Equal(8, set.Count));
+            Assert.Equal(new[] { 0 }, tree.Values.SelectMany(set => set).Where(m => !m.Locked).Select(m => m.Id));
+            Assert.Equal(Enumerable.Range(0, 32), tree.Values.SelectMany(set => set).Select(m => m.Id));
+
+            var metas = helper.LoadDefaultLevelMetas();
+            metas.Metas[5].Stars = 2;
+            helper.Save(metas);
+            Assert.Equal(2, helper.LoadSavedLevelMetas().Metas[5].Stars);
+
+            // The shipped Locations.xml, stored as the menu stores it, reads back through LevelHelper.
+            PlayerPrefs.SetString(LevelHelper.LevelsKey, Resources.Load<TextAsset>("Locations").text);
+            var locations = helper.LoadSavedData().Locations;
+            Assert.Equal(new[] { "Forest", "Mountains", "Swamp" }, locations.Select(l => l.Key));
+            var levels = locations.SelectMany(l => l.Levels).ToList();
+            Assert.Equal(Enumerable.Range(4, 6), levels.Select(l => l.Order));
+            Assert.Equal(new[] { "Level 1" }, levels.Where(l => !l.Locked).Select(l => l.Name));
+        }
+
+        [Fact]
+        public void CameraShakeMovesTheCameraWhileShakingThenReturnsIt()
+        {
+            var camera = new GameObject("Main Camera");
+            var shake = camera.AddComponent<CameraShake>();
+            EngineHost.Step();
+            shake.ShakeCamera();
+            var moved = false;
+            for (var i = 0; i < 5; i++)
+            {
+                EngineHost.Step();
+                moved |= camera.transform.localRotation != Quaternion.identity;
+            }
+            Assert.True(moved);
+            EngineHost.Run(3f);
+            Assert.True(camera.transform.localRotation == Quaternion.identity);
+        }
+
+        [Fact]
+        public void LevelListAsksTheHubForItsSetAndHandsTheClickedLevelOn()
+        {
+            var hub = EventHub.Current;
+            var levels = new List<Level> { new Level { Name = "Level 1", Order = 4 }, new Level { Name = "Level 2", Order = 5 } };
+            var asked = new List<string>();
+            Level clicked = null;
+            var deliver = hub.Subscribe<string, Action<List<Level>>>("DeliverSets", (set, answer) =>
+            {
+                asked.Add(set);
+                answer(levels);
+            });
+            var click = hub.Subscribe<Level>(EventTypes.LevelClicked, level => clicked = level);
+            try
+            {
+                EngineHost.AddScene(3, "List", () => Example.Scenes.Presenter("LevelListView"));
+                UnityEngine.SceneManagement.SceneManager.LoadScene(3);
+                EngineHost.Step();
+                Assert.Equal(new[] { "Set_0" }, asked);
+                new Example.Commands(new StringWriter()).Execute("click LevelListButton 2");
+                Assert.Same(levels[1], clicked);
+            }
+            finally
+            {
+                hub.Unsubscribe(deliver);
+                hub.Unsubscribe(click);
+            }
+        }
+
+        [Fact]
+        public void PausingTheAppSavesTheProgressToTheCloudAndSignInRestoresIt()
+        {
+            var folder = TempFolder();
+            try
+            {
+                var game = new Game(0, folder);
+                game.Do("run 1");
+                Coins.Deposit(250);
+                ArcadeMode.SaveBestScore(42);
+                Assert.Contains("Games saved successfully", game.Do("app pause", "run 0.5"));
+
+                byte[] saved = null;
+                var cloud = PlayGamesPlatform.Instance.SavedGame;
+                cloud.OpenWithAutomaticConflictResolution("lumberwell", DataSource.ReadCacheOrNetwork,
+                    SavedGame.ConflictResolutionStrategy.UseLongestPlaytime,
+                    (status, metadata) => cloud.ReadBinaryData(metadata, (s, bytes) => saved = bytes));
+                Assert.Equal(250, SaveInfo.Deserialize(saved).Coins);
+
+                // A new device: the prefs are gone, the cloud save is there.
+                File.Delete(Path.Combine(folder, "PlayerPrefs.txt"));
+                game = new Game(0, folder);
+                game.Do("run 1");
+                Assert.Equal(250, Coins.Balance);
+                Assert.Equal(42, ArcadeMode.GetBestScore());
+                Assert.DoesNotContain("Exception:", game.Log.ToString());
+            }
+            finally
+            {
+                EngineHost.Reset();
+                Directory.Delete(folder, true);
+            }
+        }
+    }
+}

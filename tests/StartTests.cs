@@ -1,0 +1,122 @@
+// Jobs 1 to 3 through the example's scene 0: the start screen, the platform services and music.
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
+using Components;
+using Components.Analitycs;
+using Components.Integrations;
+using Data;
+using MarkLight.Views.UI;
+using MarkLight;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Utils;
+using Xunit;
+
+namespace Tests
+{
+    public class StartTests
+    {
+        private static string NewFolder()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        [Fact]
+        public void StartScreenAppliesSavedLanguageLoadsMapAndContinuesOnTap()
+        {
+            var dir = NewFolder();
+            new Game(0, dir);
+            PlayerPrefs.SetString(L18N.LangTag, "de");
+
+            var game = new Game(0, dir);
+            game.Do("run 0.5");
+            var button = (Button)ViewPresenter.FindView("ContinueButton");
+            Assert.Equal("Tippen zum Fortfahren", button.Text.Value);
+            Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+
+            game.Do("click ContinueButton", "run 0.2");
+            Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+        }
+
+        [Fact]
+        public void SignInRestoresCloudSaveAndScoresThatPauseWrote()
+        {
+            var dir = NewFolder();
+            var game = new Game(0, dir);
+            var log = game.Do("run 1");
+            Assert.Contains("Authenticate is successfull", log);
+            Assert.NotNull(AchievementHelper.Current);
+            Assert.NotNull(LeaderboardHelper.Current);
+            CurrencyWallet.GetCurrencyWallet(CurrencyType.Soft).Deposit(250);
+            GPlayUtility.PostScore("CgkIjNSb3YAdEAIQAw", 7);
+            Assert.Contains("Games saved successfully", game.Do("app pause", "run 0.2"));
+
+            File.Delete(Path.Combine(dir, "PlayerPrefs.txt"));
+            game = new Game(0, dir);
+            game.Do("run 1");
+            Assert.Equal(250, CurrencyWallet.GetCurrencyWallet(CurrencyType.Soft).Balance);
+            Assert.Equal(7, PlayerPrefs.GetInt(LeaderboardHelper.LumberContestKey));
+        }
+
+        [Fact]
+        public void AnalyticsWaitsForTheNetworkThenSendsAndClearsTheCounts()
+        {
+            var previous = HttpClient.DefaultProxy;
+            try
+            {
+                HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:9");
+                var game = new Game(0);
+                Assert.Contains("No Connection", RunUntil(game, "No Connection"));
+
+                var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                Task.Run(() =>
+                {
+                    using (var client = probe.AcceptTcpClient())
+                    using (var stream = client.GetStream())
+                    {
+                        stream.Read(new byte[4096], 0, 4096);
+                        var answer = System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+                        stream.Write(answer, 0, answer.Length);
+                    }
+                });
+                HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port);
+                game = new Game(0);
+                AnalitycEvents.Increment(AnalitycEvents.CharacterBought, 2);
+                Assert.Contains("event CharacterBought = 2", RunUntil(game, "event CharacterBought"));
+                Assert.Equal(0, PlayerPrefs.GetInt(AnalitycEvents.CharacterBought));
+                probe.Stop();
+            }
+            finally
+            {
+                HttpClient.DefaultProxy = previous;
+            }
+        }
+
+        [Fact]
+        public void MainThemePlaysAtStart()
+        {
+            new Game(0).Do("run 0.1");
+            var source = UnityEngine.Object.FindObjectOfType<MusicManager>().GetComponent<AudioSource>();
+            Assert.True(source.isPlaying);
+            Assert.Equal("MainTheme", source.clip.name);
+        }
+
+        private static string RunUntil(Game game, string text)
+        {
+            var log = "";
+            for (int i = 0; i < 500 && !log.Contains(text); i++)
+            {
+                log += game.Do("run 0.02");
+                Thread.Sleep(10);
+            }
+            return log;
+        }
+    }
+}
