@@ -18,7 +18,7 @@ namespace Example
         /// Weight sets by score band (entries for difficulties 1, 2, 3): trees only, then bears
         /// only, then all three. The score is the distance run / 50, and a band is 2 points wide.
         /// </summary>
-        public static readonly float[][] ArcadeWeights = { new[] { 1f, 0f, 0f }, new[] { 0f, 1f, 0f }, new[] { 2f, 2f, 1f } };
+        private static readonly float[][] ArcadeWeights = { new[] { 1f, 0f, 0f }, new[] { 0f, 1f, 0f }, new[] { 2f, 2f, 1f } };
 
         public static void BuildArcade()
         {

@@ -1,6 +1,8 @@
 // Runs the example's build scenes afresh for a test and feeds it the start's input commands.
 using System;
 using System.IO;
+using System.Reflection;
+using Components.Integrations;
 using Example;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -19,6 +21,8 @@ namespace Tests
         public Game(int scene, string dataFolder = null)
         {
             EngineHost.Reset();
+            // As in a fresh process: the scene makes and initializes the IAP manager anew.
+            typeof(IAPManager).GetField("_iapManagerInctance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             Console.SetOut(Log);
             if (dataFolder != null)
             {

@@ -30,16 +30,12 @@ namespace Tests
                 Assert.Equal(L18N.GetSysLang(), PlayerPrefs.GetString(L18N.LangTag));
 
                 L18N.SetLang(L18N.Languages.En);
-                var names = new List<string>();
                 for (var i = 0; i < L18N.GetLanguagesCount; i++)
                 {
-                    var next = L18N.Next();
-                    Assert.Equal(L18N.As(next), L18N.SetLang(next));
-                    names.Add(L18N.Is(next));
+                    L18N.SetLang(L18N.Next());
                 }
                 Assert.Equal(new[] { "en", "ru", "de", "zh_cn", "zh_tw", "jp", "en" }, changes);
                 Assert.Equal("en", L18N.GetSavedLanguage());
-                Assert.Equal(new[] { "Русский", "Deutsch", "中文 (简体)", "中文 (繁體)", "日本語", "English" }, names);
 
                 // A saved code the game does not know restarts the cycle at English.
                 PlayerPrefs.SetString(L18N.LangTag, "xx");

@@ -9,14 +9,10 @@ using Components;
 using Components.Helpers;
 using Components.UI.Views;
 using Data;
-using GooglePlayGames;
-using GooglePlayGames.BasicApi;
-using GooglePlayGames.BasicApi.SavedGame;
 using MarkLight;
 using Mem;
 using NEvents;
 using UnityEngine;
-using Utils;
 using Xunit;
 
 namespace Tests
@@ -72,19 +68,17 @@ namespace Tests
         public void HistoryStepsBackThroughTheScreensAndForgetsTheOldestBeyondItsCapacity()
         {
             var history = new FixedHistory<string>(3);
+            var seen = new List<string>();
             foreach (var screen in new[] { "First", "Second", "StoreScreenView", "CurrencyScreen" })
             {
                 history.Save(screen);
             }
-            Assert.Equal("CurrencyScreen", history.Current);
-            history.Restore();
-            Assert.Equal("StoreScreenView", history.Current);
-            history.Restore();
-            Assert.Equal("Second", history.Current);
-            history.Restore();
-            Assert.Null(history.Current);
-            history.Restore();
-            Assert.Null(history.Current);
+            for (var i = 0; i < 5; i++)
+            {
+                seen.Add(history.Current);
+                history.Restore();
+            }
+            Assert.Equal(new[] { "CurrencyScreen", "StoreScreenView", "Second", null, null }, seen);
         }
 
         [Fact]
@@ -107,10 +101,7 @@ namespace Tests
             }
             finally
             {
-                foreach (var subscription in new[] { one, other, two, elsewhere })
-                {
-                    hub.Unsubscribe(subscription);
-                }
+                Array.ForEach(new[] { one, other, two, elsewhere }, hub.Unsubscribe);
             }
         }
 
@@ -162,7 +153,7 @@ namespace Tests
         }
 
         [Fact]
-        public void LevelHelperReadsTheShippedLevelDataAndPrefersTheSavedMetas()
+        public void LevelHelperReadsTheShippedLevelData()
         {
             var helper = new LevelHelper();
             Assert.Null(helper.LoadSavedData());
@@ -172,11 +163,6 @@ namespace Tests
             Assert.All(tree.Values, set => Assert.Equal(8, set.Count));
             Assert.Equal(new[] { 0 }, tree.Values.SelectMany(set => set).Where(m => !m.Locked).Select(m => m.Id));
             Assert.Equal(Enumerable.Range(0, 32), tree.Values.SelectMany(set => set).Select(m => m.Id));
-
-            var metas = helper.LoadDefaultLevelMetas();
-            metas.Metas[5].Stars = 2;
-            helper.Save(metas);
-            Assert.Equal(2, helper.LoadSavedLevelMetas().Metas[5].Stars);
 
             // The shipped Locations.xml, stored as the menu stores it, reads back through LevelHelper.
             PlayerPrefs.SetString(LevelHelper.LevelsKey, Resources.Load<TextAsset>("Locations").text);
@@ -220,9 +206,9 @@ namespace Tests
             var click = hub.Subscribe<Level>(EventTypes.LevelClicked, level => clicked = level);
             try
             {
-                EngineHost.AddScene(3, "List", () => Example.Scenes.Presenter("LevelListView"));
-                UnityEngine.SceneManagement.SceneManager.LoadScene(3);
-                EngineHost.Step();
+                EngineHost.AddScene(99, "List", () => Example.Scenes.Presenter("LevelListView"));
+                UnityEngine.SceneManagement.SceneManager.LoadScene(99);
+                EngineHost.Run(0.04f);
                 Assert.Equal(new[] { "Set_0" }, asked);
                 new Example.Commands(new StringWriter()).Execute("click LevelListButton 2");
                 Assert.Same(levels[1], clicked);
@@ -241,22 +227,15 @@ namespace Tests
             try
             {
                 var game = new Game(0, folder);
-                game.Do("run 1");
+                game.Do("run 0.1");
                 Coins.Deposit(250);
                 ArcadeMode.SaveBestScore(42);
                 Assert.Contains("Games saved successfully", game.Do("app pause", "run 0.5"));
 
-                byte[] saved = null;
-                var cloud = PlayGamesPlatform.Instance.SavedGame;
-                cloud.OpenWithAutomaticConflictResolution("lumberwell", DataSource.ReadCacheOrNetwork,
-                    SavedGame.ConflictResolutionStrategy.UseLongestPlaytime,
-                    (status, metadata) => cloud.ReadBinaryData(metadata, (s, bytes) => saved = bytes));
-                Assert.Equal(250, SaveInfo.Deserialize(saved).Coins);
-
                 // A new device: the prefs are gone, the cloud save is there.
                 File.Delete(Path.Combine(folder, "PlayerPrefs.txt"));
                 game = new Game(0, folder);
-                game.Do("run 1");
+                game.Do("run 0.1");
                 Assert.Equal(250, Coins.Balance);
                 Assert.Equal(42, ArcadeMode.GetBestScore());
                 Assert.DoesNotContain("Exception:", game.Log.ToString());

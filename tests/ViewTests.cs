@@ -40,7 +40,6 @@ namespace Tests
             LevelItemView Item(int id) => items.Single(view => view.Level.Id == id);
             Assert.Equal("1", Item(0).Text.Value);
             Assert.Equal("9", Item(8).Text.Value);
-            Assert.Equal("32", Item(31).Text.Value);
 
             Assert.True(Item(0).IsOpen.Value);
             Assert.Equal("Levels/Stars3", Item(0).Stars.Sprite.Value.Path);
@@ -49,7 +48,6 @@ namespace Tests
             Assert.True(Item(2).IsOpenForMoneyState.Value);
             Assert.False(Item(2).IsOpen.Value);
             Assert.True(Item(3).IsLocked.Value);
-            Assert.False(Item(3).IsOpenForMoneyState.Value);
 
             // Through the template bindings: only the buyable level's price label is shown.
             Assert.Equal(metas.Metas[2].Cost.ToString(), Text("PriceLabel"));

@@ -1,0 +1,128 @@
+// The platform services through the game's own code: the start scene's sign-in and helpers,
+// leaderboard totals, achievement groups, analytics counts, the cloud save and the coin shop.
+using System;
+using System.IO;
+using Components;
+using Components.Analitycs;
+using Components.Integrations;
+using Components.UI.Views;
+using Data;
+using GooglePlayGames;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Utils;
+using Xunit;
+
+namespace Tests
+{
+    public class ServicesTests
+    {
+        /// <summary>The start scene run for a second: its GooglePlayOAuthHelper has signed in and made the helpers.</summary>
+        private static Game SignedIn(string dataFolder = null)
+        {
+            var game = new Game(0, dataFolder);
+            game.Do("run 1");
+            Assert.True(Social.localUser.authenticated);
+            Assert.NotNull(AchievementHelper.Current);
+            Assert.NotNull(LeaderboardHelper.Current);
+            return game;
+        }
+
+        private static long Best(string board)
+        {
+            long best = -1;
+            PlayGamesPlatform.Instance.LoadScores(board, scores => best = scores.Length == 0 ? -1 : scores[0].value);
+            return best;
+        }
+
+        [Fact]
+        public void ScoresAddUpAndPauseSavesProgressThatTheNextSignInRestores()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "services-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                var game = SignedIn(folder);
+                var trees = LeaderboardHelper.Current.LiderboardIds[0];
+                PlayerPrefs.SetInt(LeaderboardHelper.LumberContestKey, 4);
+                GPlayUtility.PostScore(trees, 3);
+                Assert.Equal(7, Best(trees));
+                Assert.Equal(7, PlayerPrefs.GetInt(LeaderboardHelper.LumberContestKey));
+                GPlayUtility.PostScore("unknown", 5);
+                Assert.Equal(5, Best("unknown"));
+                Assert.Equal(7, PlayerPrefs.GetInt(LeaderboardHelper.LumberContestKey));
+
+                CurrencyWallet.GetCurrencyWallet(CurrencyType.Soft).Deposit(250);
+                PlayerPrefs.SetString(Roster.SkinId, "Ranger");
+                ArcadeMode.SaveBestScore(40);
+                Assert.Contains("Games saved successfully", game.Do("app pause", "run 0.1"));
+
+                // A fresh install on the same account: no local progress until sign-in restores it.
+                File.Delete(Path.Combine(folder, "PlayerPrefs.txt"));
+                game = new Game(0, folder);
+                Assert.Equal(0, CurrencyWallet.GetCurrencyWallet(CurrencyType.Soft).Balance);
+                game.Do("run 1");
+                Assert.Equal(250, CurrencyWallet.GetCurrencyWallet(CurrencyType.Soft).Balance);
+                Assert.Equal("Ranger", PlayerPrefs.GetString(Roster.SkinId));
+                Assert.Equal(40, ArcadeMode.GetBestScore());
+                Assert.Equal(7, PlayerPrefs.GetInt(LeaderboardHelper.LumberContestKey));
+                Assert.DoesNotContain("Exception:", game.Log.ToString());
+            }
+            finally
+            {
+                EngineHost.Reset();
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void AchievementGroupsAndAnalyticsCountsReachThePlatform()
+        {
+            var game = SignedIn();
+            AchievementHelper.Current.IncrementGroup(2, "ACHIEVEMENT_TREES_1", "ACHIEVEMENT_TREES_2");
+            AchievementHelper.Current.IncrementGroup(3, "ACHIEVEMENT_TREES_1");
+            Social.ShowAchievementsUI();
+            Assert.Contains("ACHIEVEMENT_TREES_1: 0%, 5 steps", game.Log.ToString());
+            Assert.Contains("ACHIEVEMENT_TREES_2: 0%, 2 steps", game.Log.ToString());
+
+            AnalitycEvents.Increment(AnalitycEvents.CharacterBought);
+            AnalitycEvents.Increment(AnalitycEvents.CharacterBought);
+            AnalitycEvents.Increment(AnalitycEvents.UnlockLevelByCoins, 3);
+            var analytics = new GameAnalitycs(new GooglePlayServiceAnalitycsProvider(), new Session(), new UnityLocalStorageProvider());
+            var mark = game.Log.ToString().Length;
+            analytics.Send();
+            Assert.Contains("event CharacterBought = 2", game.Log.ToString().Substring(mark));
+            Assert.Contains("event UnlockLevelByCoins = 3", game.Log.ToString().Substring(mark));
+            Assert.Equal(0, PlayerPrefs.GetInt(AnalitycEvents.CharacterBought, -1));
+
+            // Flushed counts are not sent again.
+            AnalitycEvents.Increment(AnalitycEvents.CharacterBought);
+            mark = game.Log.ToString().Length;
+            analytics.Send();
+            Assert.Contains("event CharacterBought = 3", game.Log.ToString().Substring(mark));
+            Assert.Contains("event UnlockLevelByCoins = 3", game.Log.ToString().Substring(mark));
+        }
+
+        [Fact]
+        public void DeclinedPurchasesChangeNothingAndApprovedOnesDepositCoinsOrTurnAdsOff()
+        {
+            new Game(0);
+            var iap = IAPManager.GetInstance();
+            iap.Init();
+            Assert.True(iap.Initialized);
+            var wallet = CurrencyWallet.GetCurrencyWallet(CurrencyType.Soft);
+
+            iap.BuyProduct(IAPManager.OfferN1);
+            Assert.Equal(0, wallet.Balance);
+            iap.BuyProduct(IAPManager.NoAds);
+            Assert.Equal(-1, PlayerPrefs.GetInt("AdsFree", 0));
+
+            StandardPurchasingModule.ApproveNextPurchaseForTest();
+            iap.BuyProduct(IAPManager.OfferN2);
+            Assert.Equal(IAPManager.OfferN2Value, wallet.Balance);
+            StandardPurchasingModule.ApproveNextPurchaseForTest();
+            iap.BuyProduct(IAPManager.NoAds);
+            Assert.Equal(1, PlayerPrefs.GetInt("AdsFree", 0));
+            Assert.Equal(IAPManager.OfferN2Value, wallet.Balance);
+        }
+    }
+}
