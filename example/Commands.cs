@@ -8,6 +8,7 @@ using System.Reflection;
 using Assets.Scripts.Components;
 using Data;
 using MarkLight;
+using MarkLight.Views.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -176,7 +177,7 @@ namespace Example
                 foreach (var field in main.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     var value = field.GetValue(main);
-                    if (value is string || value is ValueType || value is ViewField)
+                    if (value is string || value is ValueType || value is ViewField || value is Label)
                     {
                         _out.WriteLine("view " + main.GetType().Name + "." + field.Name + " = " + Format(value));
                     }
@@ -199,6 +200,11 @@ namespace Example
 
         private static string Format(object value)
         {
+            var label = value as Label;
+            if (label != null)
+            {
+                return label.Text.Value;
+            }
             var viewField = value as ViewField;
             return viewField != null ? Convert.ToString(viewField.ObjectValue, CultureInfo.InvariantCulture)
                 : Convert.ToString(value, CultureInfo.InvariantCulture);

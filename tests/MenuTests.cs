@@ -8,7 +8,6 @@ using Components;
 using Components.Helpers;
 using Data;
 using MarkLight;
-using MarkLight.Views.UI;
 using NEvents;
 using UnityEngine;
 using UnityEngine.Purchasing;

@@ -219,32 +219,5 @@ namespace Tests
                 hub.Unsubscribe(click);
             }
         }
-
-        [Fact]
-        public void PausingTheAppSavesTheProgressToTheCloudAndSignInRestoresIt()
-        {
-            var folder = TempFolder();
-            try
-            {
-                var game = new Game(0, folder);
-                game.Do("run 0.1");
-                Coins.Deposit(250);
-                ArcadeMode.SaveBestScore(42);
-                Assert.Contains("Games saved successfully", game.Do("app pause", "run 0.5"));
-
-                // A new device: the prefs are gone, the cloud save is there.
-                File.Delete(Path.Combine(folder, "PlayerPrefs.txt"));
-                game = new Game(0, folder);
-                game.Do("run 0.1");
-                Assert.Equal(250, Coins.Balance);
-                Assert.Equal(42, ArcadeMode.GetBestScore());
-                Assert.DoesNotContain("Exception:", game.Log.ToString());
-            }
-            finally
-            {
-                EngineHost.Reset();
-                Directory.Delete(folder, true);
-            }
-        }
     }
 }

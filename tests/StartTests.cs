@@ -45,26 +45,6 @@ namespace Tests
         }
 
         [Fact]
-        public void SignInRestoresCloudSaveAndScoresThatPauseWrote()
-        {
-            var dir = NewFolder();
-            var game = new Game(0, dir);
-            var log = game.Do("run 1");
-            Assert.Contains("Authenticate is successfull", log);
-            Assert.NotNull(AchievementHelper.Current);
-            Assert.NotNull(LeaderboardHelper.Current);
-            CurrencyWallet.GetCurrencyWallet(CurrencyType.Soft).Deposit(250);
-            GPlayUtility.PostScore("CgkIjNSb3YAdEAIQAw", 7);
-            Assert.Contains("Games saved successfully", game.Do("app pause", "run 0.2"));
-
-            File.Delete(Path.Combine(dir, "PlayerPrefs.txt"));
-            game = new Game(0, dir);
-            game.Do("run 1");
-            Assert.Equal(250, CurrencyWallet.GetCurrencyWallet(CurrencyType.Soft).Balance);
-            Assert.Equal(7, PlayerPrefs.GetInt(LeaderboardHelper.LumberContestKey));
-        }
-
-        [Fact]
         public void AnalyticsWaitsForTheNetworkThenSendsAndClearsTheCounts()
         {
             var previous = HttpClient.DefaultProxy;

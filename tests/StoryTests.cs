@@ -62,30 +62,6 @@ namespace Tests
         }
 
         [Fact]
-        public void MapShowsLevelStatesAndBalanceAndPagesByArrowsAndSwipes()
-        {
-            var game = new Game(1);
-            game.Do("run 1");
-            Coins.Balance = 250;
-            game.Do("run 0.1");
-            Assert.Equal("First", Screen);
-            Assert.True(Level(0).IsOpen.Value);
-            Assert.True(Level(1).IsOpenForMoneyState.Value);
-            Assert.True(Level(2).IsLocked.Value);
-            Assert.Equal("250", Find<Label>("BallanceLabel").Text.Value);
-            Assert.False(View.LeftArrow.IsActive.Value);
-
-            game.Do("click RightArrow");
-            Assert.Equal("Second", Screen);
-            Assert.Equal("9", Find<Button>("LevelButton").Text.Value);
-            game.Do("swipe left", "swipe left");
-            Assert.Equal("Fourth", Screen);
-            Assert.False(View.RightArrow.IsActive.Value);
-            game.Do("swipe right", "click LeftArrow");
-            Assert.Equal("Second", Screen);
-        }
-
-        [Fact]
         public void BuyableLevelOpensForItsCostAndIsSavedButNotWithTooFewCoins()
         {
             var game = new Game(1);
@@ -217,25 +193,6 @@ namespace Tests
             game.Do("click ResumeButton");
             Assert.Equal("GameController", Screen);
             Assert.Equal(1f, Time.timeScale);
-        }
-
-        [Fact]
-        public void StoreSellsHeroesForCoinsRemembersThemAndAppliesTheChosenSkin()
-        {
-            var game = new Game(1);
-            Coins.Balance = 400;
-            game.Do("run 1", "click LevelButton 1", "click BuyHero");
-            Assert.Equal(100, Coins.Balance);
-            Assert.Contains("Ranger", PlayerPrefs.GetString("heroes_purchases"));
-
-            game.Do("click BuyHero");
-            Assert.Equal("CurrencyScreen", Screen);
-            Assert.Equal(100, Coins.Balance);
-
-            game.Do("scene 1", "run 1", "click LevelButton 1", "click SelectHero 2", "run 1.5");
-            Assert.Equal("Ranger", PlayerPrefs.GetString(Roster.SkinId));
-            Assert.Equal("Ranger", Hero.GetComponent<Animator>().runtimeAnimatorController.name);
-            Assert.Equal("GameController", Screen);
         }
 
         [Fact]

@@ -33,7 +33,9 @@ namespace Tests
             metas.Metas[1].Locked = false;
             metas.Metas[1].Stars = 1;
             helper.Save(metas);
+            CurrencyWallet.GetCurrencyWallet(CurrencyType.Soft).Balance = 250;
             Assert.Contains("switcher Screens: First", game.Do("scene 1", "run 1", "show"));
+            Assert.Equal("250", Text("BallanceLabel"));
 
             var items = Object.FindObjectOfType<StoryGameView>().LevelViews;
             Assert.Equal(metas.Metas.Length, items.Count);
@@ -78,6 +80,7 @@ namespace Tests
 
             var output = game.Do("click SelectHero 2", "run 2", "show");
             Assert.Equal(heroes[1].Id, PlayerPrefs.GetString(Roster.SkinId));
+            Assert.Equal(heroes[1].Id, Object.FindObjectOfType<Assets.Scripts.Components.Player>().GetComponent<Animator>().runtimeAnimatorController.name);
             Assert.Contains("switcher Screens: GameController", output);
             Assert.DoesNotContain("Exception:", game.Log.ToString());
         }
