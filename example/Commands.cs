@@ -42,11 +42,14 @@ namespace Example
                     Tap(words[0], words[1], words.Length > 2 ? int.Parse(words[2]) : 1);
                     break;
                 case "key":
+                    // Down for one frame, released the next, so the same key pressed again is new.
                     EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+                    EngineHost.Step();
                     EngineHost.Step();
                     break;
                 case "button":
                     EngineHost.PressButton(words[1]);
+                    EngineHost.Step();
                     EngineHost.Step();
                     break;
                 case "swipe":
