@@ -93,11 +93,6 @@ namespace UnityEngine
             }
         }
 
-        public void ResetTrigger(string name)
-        {
-            _values[name] = false;
-        }
-
         /// <summary>Called by the frame loop once a frame: sends the events that are due on enabled animators.</summary>
         internal static void Tick(float scaledDt)
         {

@@ -102,10 +102,5 @@ namespace UnityEngine
         {
             Coroutine.Stop(this, c => c._methodName == methodName);
         }
-
-        public void StopAllCoroutines()
-        {
-            Coroutine.Stop(this, c => true);
-        }
     }
 }
