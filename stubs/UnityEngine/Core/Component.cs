@@ -88,16 +88,6 @@ namespace UnityEngine
             return Coroutine.Start(this, routine, methodName);
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Coroutine.Stop(this, c => c._root == routine);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Coroutine.Stop(this, c => c == routine);
-        }
-
         public void StopCoroutine(string methodName)
         {
             Coroutine.Stop(this, c => c._methodName == methodName);

@@ -56,7 +56,6 @@ namespace UnityEngine
     {
         private static readonly List<Coroutine> _all = new List<Coroutine>();
         internal MonoBehaviour _owner;
-        internal IEnumerator _root;
         internal string _methodName;
         private readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
         private object _wait;
@@ -75,7 +74,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { _owner = owner, _root = routine, _methodName = methodName };
+            var c = new Coroutine { _owner = owner, _methodName = methodName };
             c._stack.Push(routine);
             _all.Add(c);
             c.Advance();
