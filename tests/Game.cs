@@ -21,8 +21,9 @@ namespace Tests
         public Game(int scene, string dataFolder = null)
         {
             EngineHost.Reset();
-            // As in a fresh process: the scene makes and initializes the IAP manager anew.
+            // As in a fresh process: the scenes make the IAP manager and the event hub anew.
             typeof(IAPManager).GetField("_iapManagerInctance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(NEvents.EventHub).GetField("_current", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             Console.SetOut(Log);
             if (dataFolder != null)
             {

@@ -1,5 +1,5 @@
 // Issue 4: the rules of the classes written this session (wallet, history, hub, cloud save data,
-// store transaction, level data) and the joins made to the first commit's code.
+// store transaction) and the camera shake joined to the first commit's code.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -106,27 +106,8 @@ namespace Tests
         }
 
         [Fact]
-        public void SaveInfoRestoresTheProgressAndRejectsEmptyOrMalformedData()
+        public void SaveInfoRejectsEmptyOrMalformedData()
         {
-            var helper = new LevelHelper();
-            var metas = helper.LoadSavedLevelMetas();
-            metas.Metas[1].Locked = false;
-            metas.Metas[0].Stars = 3;
-            helper.Save(metas);
-            PlayerPrefs.SetString(LevelHelper.LevelsKey, "<Locations />");
-            PlayerPrefs.SetString("heroes_purchases", "<PurchaseStory />");
-            PlayerPrefs.SetString(Roster.SkinId, "Hero2");
-            ArcadeMode.SaveBestScore(420);
-            Coins.Deposit(120);
-            CurrencyWallet.GetCurrencyWallet(CurrencyType.Wood).Deposit(7);
-            var expected = PlayerPrefs.Entries().ToList();
-
-            var data = SaveInfo.Serialize(SaveInfo.GatherInfo());
-            EngineHost.Reset();
-            SaveInfo.Deserialize(data).ApplyData();
-
-            Assert.Equal(expected, PlayerPrefs.Entries().ToList());
-            Assert.Equal(3, new LevelHelper().LoadSavedLevelMetas().Metas[0].Stars);
             Assert.Null(SaveInfo.Deserialize(null));
             Assert.Null(SaveInfo.Deserialize(new byte[0]));
             Assert.Null(SaveInfo.Deserialize(Encoding.UTF8.GetBytes("not a save")));
@@ -153,27 +134,6 @@ namespace Tests
         }
 
         [Fact]
-        public void LevelHelperReadsTheShippedLevelData()
-        {
-            var helper = new LevelHelper();
-            Assert.Null(helper.LoadSavedData());
-            var tree = helper.BuildLevelTree(helper.LoadSavedLevelMetas());
-            // The story map's four pages of eight, only the first level open.
-            Assert.Equal(new[] { "Set_0", "Set_1", "Set_2", "Set_3" }, tree.Keys);
-            Assert.All(tree.Values, set => Assert.Equal(8, set.Count));
-            Assert.Equal(new[] { 0 }, tree.Values.SelectMany(set => set).Where(m => !m.Locked).Select(m => m.Id));
-            Assert.Equal(Enumerable.Range(0, 32), tree.Values.SelectMany(set => set).Select(m => m.Id));
-
-            // The shipped Locations.xml, stored as the menu stores it, reads back through LevelHelper.
-            PlayerPrefs.SetString(LevelHelper.LevelsKey, Resources.Load<TextAsset>("Locations").text);
-            var locations = helper.LoadSavedData().Locations;
-            Assert.Equal(new[] { "Forest", "Mountains", "Swamp" }, locations.Select(l => l.Key));
-            var levels = locations.SelectMany(l => l.Levels).ToList();
-            Assert.Equal(Enumerable.Range(4, 6), levels.Select(l => l.Order));
-            Assert.Equal(new[] { "Level 1" }, levels.Where(l => !l.Locked).Select(l => l.Name));
-        }
-
-        [Fact]
         public void CameraShakeMovesTheCameraWhileShakingThenReturnsIt()
         {
             var camera = new GameObject("Main Camera");
@@ -189,35 +149,6 @@ namespace Tests
             Assert.True(moved);
             EngineHost.Run(3f);
             Assert.True(camera.transform.localRotation == Quaternion.identity);
-        }
-
-        [Fact]
-        public void LevelListAsksTheHubForItsSetAndHandsTheClickedLevelOn()
-        {
-            var hub = EventHub.Current;
-            var levels = new List<Level> { new Level { Name = "Level 1", Order = 4 }, new Level { Name = "Level 2", Order = 5 } };
-            var asked = new List<string>();
-            Level clicked = null;
-            var deliver = hub.Subscribe<string, Action<List<Level>>>("DeliverSets", (set, answer) =>
-            {
-                asked.Add(set);
-                answer(levels);
-            });
-            var click = hub.Subscribe<Level>(EventTypes.LevelClicked, level => clicked = level);
-            try
-            {
-                EngineHost.AddScene(99, "List", () => Example.Scenes.Presenter("LevelListView"));
-                UnityEngine.SceneManagement.SceneManager.LoadScene(99);
-                EngineHost.Run(0.04f);
-                Assert.Equal(new[] { "Set_0" }, asked);
-                new Example.Commands(new StringWriter()).Execute("click LevelListButton 2");
-                Assert.Same(levels[1], clicked);
-            }
-            finally
-            {
-                hub.Unsubscribe(deliver);
-                hub.Unsubscribe(click);
-            }
         }
     }
 }

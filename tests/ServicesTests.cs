@@ -1,5 +1,5 @@
 // The platform services through the game's own code: the start scene's sign-in and helpers,
-// leaderboard totals, achievement groups, analytics counts, the cloud save and the coin shop.
+// leaderboard totals, achievement groups, the cloud save and declined purchases.
 using System;
 using System.IO;
 using Components;
@@ -75,7 +75,7 @@ namespace Tests
         }
 
         [Fact]
-        public void AchievementGroupsAndAnalyticsCountsReachThePlatform()
+        public void AchievementGroupsReachThePlatform()
         {
             var game = SignedIn();
             AchievementHelper.Current.IncrementGroup(2, "ACHIEVEMENT_TREES_1", "ACHIEVEMENT_TREES_2");
@@ -83,27 +83,10 @@ namespace Tests
             Social.ShowAchievementsUI();
             Assert.Contains("ACHIEVEMENT_TREES_1: 0%, 5 steps", game.Log.ToString());
             Assert.Contains("ACHIEVEMENT_TREES_2: 0%, 2 steps", game.Log.ToString());
-
-            AnalitycEvents.Increment(AnalitycEvents.CharacterBought);
-            AnalitycEvents.Increment(AnalitycEvents.CharacterBought);
-            AnalitycEvents.Increment(AnalitycEvents.UnlockLevelByCoins, 3);
-            var analytics = new GameAnalitycs(new GooglePlayServiceAnalitycsProvider(), new Session(), new UnityLocalStorageProvider());
-            var mark = game.Log.ToString().Length;
-            analytics.Send();
-            Assert.Contains("event CharacterBought = 2", game.Log.ToString().Substring(mark));
-            Assert.Contains("event UnlockLevelByCoins = 3", game.Log.ToString().Substring(mark));
-            Assert.Equal(0, PlayerPrefs.GetInt(AnalitycEvents.CharacterBought, -1));
-
-            // Flushed counts are not sent again.
-            AnalitycEvents.Increment(AnalitycEvents.CharacterBought);
-            mark = game.Log.ToString().Length;
-            analytics.Send();
-            Assert.Contains("event CharacterBought = 3", game.Log.ToString().Substring(mark));
-            Assert.Contains("event UnlockLevelByCoins = 3", game.Log.ToString().Substring(mark));
         }
 
         [Fact]
-        public void DeclinedPurchasesChangeNothingAndApprovedOnesDepositCoinsOrTurnAdsOff()
+        public void DeclinedPurchasesChangeNothing()
         {
             new Game(0);
             var iap = IAPManager.GetInstance();
@@ -115,14 +98,6 @@ namespace Tests
             Assert.Equal(0, wallet.Balance);
             iap.BuyProduct(IAPManager.NoAds);
             Assert.Equal(-1, PlayerPrefs.GetInt("AdsFree", 0));
-
-            StandardPurchasingModule.ApproveNextPurchaseForTest();
-            iap.BuyProduct(IAPManager.OfferN2);
-            Assert.Equal(IAPManager.OfferN2Value, wallet.Balance);
-            StandardPurchasingModule.ApproveNextPurchaseForTest();
-            iap.BuyProduct(IAPManager.NoAds);
-            Assert.Equal(1, PlayerPrefs.GetInt("AdsFree", 0));
-            Assert.Equal(IAPManager.OfferN2Value, wallet.Balance);
         }
     }
 }

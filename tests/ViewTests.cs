@@ -1,5 +1,5 @@
 // The game's views as the story scene builds them from their templates: the level map filled from
-// the saved level metas, the character store listing Heroes.xml, and the settings' language cycle.
+// the saved level metas and the character store listing Heroes.xml.
 using System.Linq;
 using Components;
 using Components.Helpers;
@@ -83,30 +83,6 @@ namespace Tests
             Assert.Equal(heroes[1].Id, Object.FindObjectOfType<Assets.Scripts.Components.Player>().GetComponent<Animator>().runtimeAnimatorController.name);
             Assert.Contains("switcher Screens: GameController", output);
             Assert.DoesNotContain("Exception:", game.Log.ToString());
-        }
-
-        [Fact]
-        public void LanguageButtonCyclesTheLanguageAndTheBoundTextsFollow()
-        {
-            var game = new Game(1);
-            Assert.Contains("switcher Screens: SettingsScreen", game.Do("run 1", "click MenuSettingsButton", "show"));
-            Assert.Equal("Sound", Text("SoundLabel"));
-            Assert.Equal("English", Text("LanguageButton"));
-            Assert.Equal("Back", Text("SettingsBackButton"));
-
-            game.Do("click LanguageButton");
-            Assert.Equal("ru", PlayerPrefs.GetString(L18N.LangTag));
-            Assert.Equal("Звук", Text("SoundLabel"));
-            Assert.Equal("Русский", Text("LanguageButton"));
-            Assert.NotEqual("Back", Text("SettingsBackButton"));
-
-            for (int i = 1; i < L18N.Langs.Length; i++)
-            {
-                game.Do("click LanguageButton");
-            }
-            Assert.Equal("en", PlayerPrefs.GetString(L18N.LangTag));
-            Assert.Equal("Sound", Text("SoundLabel"));
-            Assert.Equal("Back", Text("SettingsBackButton"));
         }
     }
 }

@@ -1,7 +1,6 @@
 /*
  * Converts objects to and from XML with XmlSerializer, reading from a TextAsset, a file path or a
- * string. Each call builds its own serializer and disposes its reader or writer. All of them are
- * extension methods, so they can also be called on the object, asset or string itself.
+ * string. Each call builds its own serializer and disposes its reader or writer.
  */
 using System.IO;
 using System.Xml.Serialization;
@@ -42,7 +41,7 @@ namespace Utils
         /// path is a file-system path, not a Resources path; a missing file throws when the reader
         /// opens.
         /// </summary>
-        public static T ReadXml<T>(this string path)
+        public static T ReadXml<T>(string path)
         {
             T toReturn;
             //Read a text file

@@ -36,11 +36,11 @@ namespace Components.Analitycs
 
 		/// <summary>
 		/// Calls f once per id, so a changing f can give each key its own value, and stores each
-		/// result as an int, the type Fetch and AnalitycEvents read.
+		/// result as a float.
 		/// </summary>
 		public void Flush(List<string>ids, Func<int> f){
 			foreach(var item in ids)
-			PlayerPrefs.SetInt (item, f ());
+			PlayerPrefs.SetFloat (item, f ());
 		}
 	}
 }

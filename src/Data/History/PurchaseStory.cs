@@ -1,6 +1,6 @@
 /*
- * Ids of the items bought so far, kept as XML in PlayerPrefs under Key. The parameterless
- * constructor is there for XmlSerializer.
+ * Ids of the items bought so far, kept as XML in PlayerPrefs under the key the caller names. The
+ * parameterless constructor is there for XmlSerializer.
  */
 using System.Collections.Generic;
 
@@ -15,11 +15,8 @@ namespace Data.History
 
         public PurchaseStory(string key, List<string> purchasedItemIds)
         {
-            Key = key;
             PurchasedItemIds = purchasedItemIds;
         }
-
-        public string Key { get; set; }
 
         public List<string> PurchasedItemIds { get; set; }
     }

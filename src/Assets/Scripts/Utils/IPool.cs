@@ -1,6 +1,5 @@
 /*
- * A pool of values kept in keyed groups: Add stores a value in a group, Get hands one out, Size
- * counts the groups and GroupSize the values of one group.
+ * A pool of values kept in keyed groups: Add stores a value in a group, Get hands one out.
  */
 namespace Assets.Scripts.Utils
 {
@@ -9,9 +8,5 @@ namespace Assets.Scripts.Utils
         V Get(K group);
 
         bool Add(K group, V value);
-
-        int Size();
-
-        int GroupSize(K group);
     }
 }

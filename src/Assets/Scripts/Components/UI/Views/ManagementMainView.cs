@@ -112,8 +112,6 @@ namespace Assets.Scripts.Components.UI.Views
         public Label ItemPurchaseLabel1;
         public Label ItemPurchaseLabel2;
         private IAPManager _iapManager;
-        private NEvents.Subscription _deliverSetsSubscription;
-        private NEvents.Subscription _levelClickedSubscription;
 
 
         public override void Initialize()
@@ -171,7 +169,7 @@ namespace Assets.Scripts.Components.UI.Views
 
             // Subscribes only in play mode, not when the view initializes in the editor.
             if (Application.isPlaying)
-                _deliverSetsSubscription = NEvents.EventHub.Current.Subscribe<string, Action<List<Level>>>("DeliverSets", GetLevelPackForSet);
+                NEvents.EventHub.Current.Subscribe<string, Action<List<Level>>>("DeliverSets", GetLevelPackForSet);
 
             ResolveVisibilityOfArrows();
 
@@ -448,7 +446,7 @@ namespace Assets.Scripts.Components.UI.Views
         {
          
             ViewFieldAnimator.UseUnscaleDeltaTime = true;
-            _levelClickedSubscription = NEvents.EventHub.Current.Subscribe<Level>(global::Components.EventTypes.LevelClicked, HandleLevelItemClick);
+            NEvents.EventHub.Current.Subscribe<Level>(global::Components.EventTypes.LevelClicked, HandleLevelItemClick);
             // Shows the "Throttle" page and keeps navigation disabled until Throttle finishes.
             MainViewSwitcher.SwitchTo("Throttle", false);
             LeftRegion.IsActive.Value = false;
@@ -465,15 +463,6 @@ namespace Assets.Scripts.Components.UI.Views
         private void Update()
         {
             this._loader.UpdateProgress();
-        }
-
-        /// <summary>
-        /// The hub outlives the scene, so this menu's answers and level-click handler leave with it.
-        /// </summary>
-        private void OnDestroy()
-        {
-            NEvents.EventHub.Current.Unsubscribe(_deliverSetsSubscription);
-            NEvents.EventHub.Current.Unsubscribe(_levelClickedSubscription);
         }
 
         /// <summary>
