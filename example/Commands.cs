@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Assets.Scripts.Components;
+using Components;
 using Data;
 using MarkLight;
 using MarkLight.Views.UI;
@@ -186,14 +187,36 @@ namespace Example
                     }
                 }
             }
+            foreach (var view in UnityEngine.Object.FindObjectsOfType<View>())
+            {
+                if ((view is Label || view is Button) && !string.IsNullOrEmpty(view.Id) && view.gameObject.activeInHierarchy)
+                {
+                    _out.WriteLine("text " + view.Id + " = " + (view is Label ? ((Label)view).Text.Value : ((Button)view).Text.Value));
+                }
+            }
+            var music = UnityEngine.Object.FindObjectOfType<MusicManager>();
+            if (music != null)
+            {
+                var source = music.GetComponent<AudioSource>();
+                _out.WriteLine("music " + (source.clip == null ? "-" : source.clip.name) + " playing " + source.isPlaying
+                    + " music " + (music.IsMusicEnabled ? "On" : "Off") + " sound " + (music.IsSoundEnabled ? "On" : "Off"));
+            }
             var player = UnityEngine.Object.FindObjectOfType<Player>();
             if (player != null)
             {
                 var body = player.GetComponent<Rigidbody2D>();
+                var skin = player.GetComponent<Animator>().runtimeAnimatorController;
                 _out.WriteLine(string.Format(CultureInfo.InvariantCulture,
-                    "player at ({0:0.00}, {1:0.00}) velocity ({2:0.00}, {3:0.00}) grounded {4} dead {5} speed {6:0.00}",
+                    "player at ({0:0.00}, {1:0.00}) velocity ({2:0.00}, {3:0.00}) grounded {4} dead {5} speed {6:0.00} skin {7}",
                     player.transform.position.x, player.transform.position.y,
-                    body.velocity.x, body.velocity.y, player.IsGrounded, player.IsDead, player.Speed));
+                    body.velocity.x, body.velocity.y, player.IsGrounded, player.IsDead, player.Speed, skin == null ? "-" : skin.name));
+            }
+            var camera = UnityEngine.Camera.main;
+            if (camera != null)
+            {
+                var background = camera.GetComponentInChildren<BackgroundSettings>();
+                _out.WriteLine(string.Format(CultureInfo.InvariantCulture, "camera at ({0:0.00}, {1:0.00}) size {2:0.00} background {3}",
+                    camera.transform.position.x, camera.transform.position.y, camera.orthographicSize, background == null ? "-" : background.name));
             }
             foreach (CurrencyType type in Enum.GetValues(typeof(CurrencyType)))
             {

@@ -21,7 +21,7 @@ namespace Example
                 for (int j = 0; j < locations[i].Levels.Length; j++)
                 {
                     int location = i, variant = j;
-                    EngineHost.AddScene(locations[i].Levels[j].Order, locations[i].Levels[j].Name, () => BuildLevel(location, variant));
+                    AddScene(locations[i].Levels[j].Order, locations[i].Levels[j].Name, () => BuildLevel(location, variant));
                 }
             }
         }

@@ -27,7 +27,10 @@ namespace Example
                 }
             }
             Scenes.Register();
+            // The first frame loads the scene and the second starts it, so its Start has run
+            // before the first command.
             SceneManager.LoadScene(scene);
+            EngineHost.Step();
             EngineHost.Step();
             var commands = new Commands(Console.Out);
             string line;

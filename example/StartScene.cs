@@ -13,7 +13,13 @@ namespace Example
         public static void BuildStart()
         {
             Presenter("StartScreenView");
+            BuildLasting();
+            Make("Analitycs", null, typeof(GameAnalitycsHelper));
+        }
 
+        /// <summary>What scene 0 leaves for the whole game: the sign-in with its helpers' prefabs, and the music.</summary>
+        public static void BuildLasting()
+        {
             var achievements = EngineHost.CreatePrefab("Achievements");
             achievements.AddComponent<AchievementHelper>();
             var leaderboards = EngineHost.CreatePrefab("Leaderboards");
@@ -29,8 +35,6 @@ namespace Example
                 .Set("_audioClips", new[] { new AudioClip("MainTheme"), new AudioClip("Lounge"), new AudioClip("InGame") })
                 .Set("_defaultSoundValue", 0f)
                 .Set("_defaultMusicValue", 0f);
-
-            Make("Analitycs", null, typeof(GameAnalitycsHelper));
         }
 
         /// <summary>The scene's UI: a ViewPresenter showing the main view of that type.</summary>

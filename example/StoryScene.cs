@@ -1,7 +1,6 @@
 // Scene 1, the story scene (SceneIndex.MAIN_GAME_UI): the StoryGameView (map, store, shop and
 // in-game screens), the camera with its backgrounds, the level prefabs and the player.
 using Assets.Scripts.Components;
-using Components.Integrations;
 using Components.Scenes;
 using UnityEngine;
 
@@ -13,12 +12,6 @@ namespace Example
         {
             Presenter("StoryGameView");
             var camera = Camera(true);
-            // Started on its own (not through scene 0), the scene gets the achievement helper
-            // that scene 0's sign-in otherwise leaves for it.
-            if (AchievementHelper.Current == null)
-            {
-                Make("Achievements", null, typeof(AchievementHelper));
-            }
 
             // One prefab per location and variant; LevelMetas' ids 0..31 index the scenes, so
             // each id points at a level of its location (ids 0-10, 11-21 and 22-31).

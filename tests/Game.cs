@@ -17,7 +17,7 @@ namespace Tests
         public readonly StringWriter Log = new StringWriter();
         private readonly Commands _commands;
 
-        /// <summary>A clean engine with the example's scenes, scene loaded and its first frame run.</summary>
+        /// <summary>A clean engine with the example's scenes, as the start runs them: scene loaded and started.</summary>
         public Game(int scene, string dataFolder = null)
         {
             EngineHost.Reset();
@@ -32,6 +32,7 @@ namespace Tests
             Scenes.Register();
             _commands = new Commands(Log);
             SceneManager.LoadScene(scene);
+            EngineHost.Step();
             EngineHost.Step();
         }
 

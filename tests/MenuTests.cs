@@ -49,24 +49,25 @@ namespace Tests
             var game = new Game(3);
             game.Do("run 2");
             Assert.Equal("First", Page());
-            Assert.Equal(6, Count("LevelListButton"));
+            Assert.Equal(8, Count("LevelListButton"));
             Assert.Equal(0, Count("LeftArrow"));
 
             game.Do("click RightArrow");
             Assert.Equal("Second", Page());
-            Assert.Equal(0, Count("LevelListButton"));
+            Assert.Equal(8, Count("LevelListButton"));
             Assert.Equal(2, Count("LeftArrow") + Count("RightArrow"));
             game.Do("swipe left");
             Assert.Equal("Third", Page());
+            Assert.Equal(8, Count("LevelListButton"));
             Assert.Equal(0, Count("RightArrow"));
             game.Do("swipe right", "swipe right", "swipe right");
             Assert.Equal("First", Page());
 
-            game.Do("click LevelListButton");
+            game.Do("swipe left", "swipe left", "click LevelListButton 2");
             Assert.Equal("Shop", Page());
             var log = game.Do("click SelectHero", "run 0.1");
-            Assert.Contains("Level Level 1 was selected", log);
-            Assert.Equal(4, Scene());
+            Assert.Contains("Level Level 18 was selected", log);
+            Assert.Equal(21, Scene());
         }
 
         [Fact]
@@ -142,7 +143,7 @@ namespace Tests
             game.Do("click NextLevelButton", "run 0.1");
             Assert.Equal(5, Scene());
             Assert.False(new LevelHelper().LoadSavedData().Locations[0].Levels[1].Locked);
-            Assert.True(new LevelHelper().LoadSavedData().Locations[1].Levels[0].Locked);
+            Assert.True(new LevelHelper().LoadSavedData().Locations[0].Levels[2].Locked);
         }
 
         [Fact]

@@ -56,11 +56,9 @@ namespace Tests
                 ArcadeMode.SaveBestScore(40);
                 Assert.Contains("Games saved successfully", game.Do("app pause", "run 0.1"));
 
-                // A fresh install on the same account: no local progress until sign-in restores it.
+                // A fresh install on the same account: the sign-in at start restores the progress.
                 File.Delete(Path.Combine(folder, "PlayerPrefs.txt"));
                 game = new Game(0, folder);
-                Assert.Equal(0, CurrencyWallet.GetCurrencyWallet(CurrencyType.Soft).Balance);
-                game.Do("run 1");
                 Assert.Equal(250, CurrencyWallet.GetCurrencyWallet(CurrencyType.Soft).Balance);
                 Assert.Equal("Ranger", PlayerPrefs.GetString(Roster.SkinId));
                 Assert.Equal(40, ArcadeMode.GetBestScore());

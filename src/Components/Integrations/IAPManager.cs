@@ -65,6 +65,10 @@ namespace Components.Integrations
                 
                 UnityPurchasing.Initialize(this, builder);
             }
+            else
+            {
+                OnInitialized(_storeController, _storeExtensions);
+            }
         }
 
         public void OnInitializeFailed(InitializationFailureReason error)
@@ -121,6 +125,8 @@ namespace Components.Integrations
             _storeExtensions = extensions;
 
             OnInit();
+            // Each subscriber gets the store once; a view made later subscribes and calls Init again.
+            OnInit = () => { };
         }
 
         public void BuyProduct(string productId)

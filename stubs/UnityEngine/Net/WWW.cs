@@ -1,5 +1,6 @@
 // Stand-in for Unity's WWW: a real HTTP GET (HttpClient, which honours the proxy environment
-// variables) run on a background task; a coroutine yielding it waits until the answer is in.
+// variables, http_proxy among them). Frames are simulated, so the request completes before the
+// constructor returns; a coroutine yielding it goes on in the next frame.
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -32,7 +33,7 @@ namespace UnityEngine
                     error = e.GetBaseException().Message;
                 }
                 _isDone = true;
-            });
+            }).Wait();
         }
 
         /// <summary>Null while running and after a successful answer.</summary>

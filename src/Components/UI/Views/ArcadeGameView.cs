@@ -463,7 +463,7 @@ namespace Components.UI.Views
 				/// </summary>
 				private void Start()
 				{
-						GPlayUtility.PostScore("YOUR_LEADERBOARD_ID", ArcadeMode.GetBestScore());
+						GPlayUtility.PostScore("CgkIjNSb3YAdEAIQEQ", ArcadeMode.GetBestScore());
 						this.Options.IsActive.Value = false;
 						this.HideIngameUiElements();
 						this.SetScreen("Throttle");

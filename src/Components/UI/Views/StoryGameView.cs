@@ -443,6 +443,7 @@ namespace Components.UI.Views
 		{
 			SetStars();
 			GaveGame();
+			UpdateLeaderboard();
 
 			// The notice shows only when finishing level 2 while the flag is positive. Setting the
 			// flag to -999 keeps it from showing again and makes ArcadeIsReady true.
