@@ -73,7 +73,8 @@ namespace Example
             Tree(root, 83f, -0.2f, true);
             BouncingPlatform(root, 89f, 91f, -0.3f);
             Lift(root, 97f, 101f);
-            Tree(root, 106f, -0.7f, false);
+            // Sunk into the ground, the last tree stands as low as the heart tree: a jump clears it.
+            Tree(root, 106f, -2.7f, false);
             Block("Climbable Wall", root, 112f, 2.3f, 1f, 6f, "Ground", "Climbable");
             Block("EndLevel", root, 117f, 4f, 2f, 10f, "Ignore Raycast", null, typeof(EndLevel)).GetComponent<BoxCollider2D>().isTrigger = true;
             Block("End Wall", root, 123f, 9f, 1f, 20f, "Ground", null);

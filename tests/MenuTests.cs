@@ -127,8 +127,9 @@ namespace Tests
         [Fact]
         public void LevelEndShowsTheAdThenResultsReportsScoresAndNextLevelUnlocksTheFollowingOne()
         {
-            var game = new Game(0);
-            game.Do("run 1", "click ContinueButton", "run 0.1", "scene 3", "run 2", "click LevelListButton", "click SelectHero", "run 0.1");
+            // Started at the menu, not through scene 0.
+            var game = new Game(3);
+            game.Do("run 2", "click LevelListButton", "click SelectHero", "run 0.1");
             Assert.Equal(4, Scene());
             PlayerPrefs.SetInt("AdsFree", -1);
             PlayerPrefs.SetInt("RateCounter", 4);

@@ -54,6 +54,8 @@ namespace Tests
                 CurrencyWallet.GetCurrencyWallet(CurrencyType.Soft).Deposit(250);
                 PlayerPrefs.SetString(Roster.SkinId, "Ranger");
                 ArcadeMode.SaveBestScore(40);
+                // The arcade posts its best score to the board that the next sign-in loads.
+                game.Do("click ContinueButton", "run 0.1", "scene 2", "run 0.1");
                 Assert.Contains("Games saved successfully", game.Do("app pause", "run 0.1"));
 
                 // A fresh install on the same account: the sign-in at start restores the progress.
@@ -63,6 +65,7 @@ namespace Tests
                 Assert.Equal("Ranger", PlayerPrefs.GetString(Roster.SkinId));
                 Assert.Equal(40, ArcadeMode.GetBestScore());
                 Assert.Equal(7, PlayerPrefs.GetInt(LeaderboardHelper.LumberContestKey));
+                Assert.Equal(40, PlayerPrefs.GetInt(LeaderboardHelper.ArcadeKey));
                 Assert.DoesNotContain("Exception:", game.Log.ToString());
             }
             finally

@@ -3,7 +3,6 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Http;
-using System.Threading;
 using System.Threading.Tasks;
 using Components;
 using Components.Analitycs;
@@ -42,6 +41,8 @@ namespace Tests
 
             game.Do("click ContinueButton", "run 0.2");
             Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+            game.Do("run 1");
+            Assert.Equal("Einstellungen", ((Button)ViewPresenter.FindView("MenuSettingsButton")).Text.Value);
         }
 
         [Fact]
@@ -51,8 +52,8 @@ namespace Tests
             try
             {
                 HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:9");
-                var game = new Game(0);
-                Assert.Contains("No Connection", RunUntil(game, "No Connection"));
+                // The answer comes in the next frame, even when the input leaves the scene at once.
+                Assert.Contains("No Connection", new Game(0).Do("scene 1"));
 
                 var probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
                 probe.Start();
@@ -67,9 +68,9 @@ namespace Tests
                     }
                 });
                 HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port);
-                game = new Game(0);
+                var game = new Game(0);
                 AnalitycEvents.Increment(AnalitycEvents.CharacterBought, 2);
-                Assert.Contains("event CharacterBought = 2", RunUntil(game, "event CharacterBought"));
+                Assert.Contains("event CharacterBought = 2", game.Do("scene 1"));
                 Assert.Equal(0, PlayerPrefs.GetInt(AnalitycEvents.CharacterBought));
                 probe.Stop();
             }
@@ -86,17 +87,6 @@ namespace Tests
             var source = UnityEngine.Object.FindObjectOfType<MusicManager>().GetComponent<AudioSource>();
             Assert.True(source.isPlaying);
             Assert.Equal("MainTheme", source.clip.name);
-        }
-
-        private static string RunUntil(Game game, string text)
-        {
-            var log = "";
-            for (int i = 0; i < 500 && !log.Contains(text); i++)
-            {
-                log += game.Do("run 0.02");
-                Thread.Sleep(10);
-            }
-            return log;
         }
     }
 }

@@ -22,8 +22,8 @@ namespace Tests
         // Level 1 with the first hero, through the hint, a tree, the crate, a bear, the skunk (hit,
         // then jumped) and the hive tree to just past the saw's trigger; from there past the saw
         // and the sticky enemy (knocked off by the taps that also open the fence and cut the
-        // bridge) to the heart tree; then over it, the pad and the lift, cutting the last tree, up
-        // the wall to the end.
+        // bridge) to the heart tree; then over it, the pad, the lift and the last tree (jumped,
+        // left standing), up the wall to the end.
         private static readonly string[] ToTheSaw =
         {
             "run 1", "click LevelButton 1", "click SelectHero", "run 2.5", "pointer Hint(Clone) click", "run 1",
@@ -36,7 +36,7 @@ namespace Tests
         };
         private static readonly string[] ToTheEnd =
         {
-            "click LeftClickableArea", "run 3", "click RightClickableArea", "run 1.2", "click LeftClickableArea", "run 1.4"
+            "click LeftClickableArea", "run 2.2", "click LeftClickableArea", "run 1.4", "click LeftClickableArea", "run 2"
         };
 
         private static StoryGameView View => Object.FindObjectOfType<StoryGameView>();
@@ -110,10 +110,14 @@ namespace Tests
         {
             var game = new Game(1);
             var log = game.Do(ToTheSaw.Concat(ToTheHeartTree).Concat(ToTheEnd).ToArray());
-            Assert.Contains("Stars:3", log);
+            // Two of the three trees cut: two stars, and the level's own counts reported.
+            Assert.Contains("Stars:2", log);
+            Assert.Contains("ACHIEVEMENT_TREES_1 incremented by 2", log);
+            Assert.Contains("score 2 reported to CgkIjNSb3YAdEAIQAw", log);
+            Assert.Contains("ACHIEVEMENT_SKUNKS_1 incremented by 1", log);
             Assert.Equal("ResultState", Screen);
             var saved = new LevelHelper().LoadSavedLevelMetas().Metas;
-            Assert.Equal(3, saved[0].Stars);
+            Assert.Equal(2, saved[0].Stars);
             Assert.False(saved[1].Locked);
             Assert.True(Level(2).IsOpenForMoneyState.Value);
 
@@ -123,7 +127,7 @@ namespace Tests
             Assert.NotNull(GameObject.Find("Level 1-2(Clone)"));
 
             game.Do("scene 1", "run 1");
-            Assert.Equal("Levels/Stars3", Level(0).Stars.Sprite.Value.Path);
+            Assert.Equal("Levels/Stars2", Level(0).Stars.Sprite.Value.Path);
             Assert.True(Level(1).IsOpen.Value);
             Assert.True(Level(2).IsOpenForMoneyState.Value);
         }
@@ -185,7 +189,9 @@ namespace Tests
             Assert.False(music.IsMusicEnabled);
             Assert.Equal("ru", PlayerPrefs.GetString("lang"));
             Assert.Equal("Назад", Find<Button>("SettingsBackButton").Text.Value);
-            game.Do("click LanguageButton", "click LanguageButton", "click LanguageButton", "click LanguageButton", "click LanguageButton");
+            game.Do("click LanguageButton");
+            Assert.Equal("Zurück", Find<Button>("SettingsBackButton").Text.Value);
+            game.Do("click LanguageButton", "click LanguageButton", "click LanguageButton", "click LanguageButton");
             Assert.Equal("en", PlayerPrefs.GetString("lang"));
 
             game.Do("click SettingsBackButton");
@@ -211,6 +217,10 @@ namespace Tests
             Assert.Equal(5000, Coins.Balance);
             game.Do("click BackButton");
             Assert.Equal("First", Screen);
+
+            // The arcade made after the scene change gets the store too.
+            game.Do("scene 2", "run 0.1");
+            Assert.Equal("700", Object.FindObjectOfType<ArcadeGameView>().ItemPurchaseLabel0.Text.Value);
         }
     }
 }
