@@ -31,7 +31,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
     public class SavedGameMetadataUpdate
     {
         public string Description { get; private set; }
-        public TimeSpan? PlayedTime { get; private set; }
 
         public class Builder
         {
@@ -43,9 +42,9 @@ namespace GooglePlayGames.BasicApi.SavedGame
                 return this;
             }
 
+            // Nothing reads the played time back, so it is not kept.
             public Builder WithUpdatedPlayedTime(TimeSpan playedTime)
             {
-                _update.PlayedTime = playedTime;
                 return this;
             }
 
@@ -72,7 +71,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
     {
         public string Filename { get; set; }
         public string Description { get; set; }
-        public TimeSpan TotalTimePlayed { get; set; }
     }
 
     internal class LocalSavedGameClient : ISavedGameClient
@@ -118,10 +116,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
             if (updateForMetadata?.Description != null)
             {
                 kept.Description = updateForMetadata.Description;
-            }
-            if (updateForMetadata?.PlayedTime != null)
-            {
-                kept.TotalTimePlayed = updateForMetadata.PlayedTime.Value;
             }
             _data[kept.Filename] = (byte[])updatedBinaryData.Clone();
             var path = FilePath(kept.Filename);

@@ -122,7 +122,6 @@ namespace MarkLight.Views.UI
         public _string StartView;
         public ViewAction TransitionInStarted;
         public ViewAction TransitionInCompleted;
-        public ViewAction TransitionOutStarted;
         public ViewAction TransitionOutCompleted;
         public ViewAction TransitionInReverseCompleted;
         public ViewAction TransitionOutReverseCompleted;
@@ -177,7 +176,6 @@ namespace MarkLight.Views.UI
             _activeView = page;
             if (raise)
             {
-                TransitionOutStarted.Trigger();
                 TransitionInStarted.Trigger();
             }
             if (old != null)

@@ -75,7 +75,6 @@ namespace MarkLight
 
     [Serializable] public class _bool : ViewField<bool> { }
     [Serializable] public class _int : ViewField<int> { }
-    [Serializable] public class _float : ViewField<float> { }
     [Serializable] public class _string : ViewField<string> { }
     [Serializable] public class _object : ViewField<object> { }
     [Serializable] public class _Color : ViewField<Color> { }
@@ -84,53 +83,45 @@ namespace MarkLight
     [Serializable] public class _SpriteAsset : ViewField<SpriteAsset> { }
 
     /// <summary>
-    /// A length written in a template: "40" or "40px" in pixels, "50%" relative.
+    /// A length written in a template: "40" or "40px" in pixels, "50%" relative. Nothing reads
+    /// the length, so only its form is checked.
     /// </summary>
     public class ElementSize
     {
-        public float Value;
-        public bool Percent;
-
         internal static ElementSize Parse(string text)
         {
-            text = text.Trim();
-            var percent = text.EndsWith("%");
-            text = text.TrimEnd('%').Replace("px", "");
-            return new ElementSize { Value = float.Parse(text, CultureInfo.InvariantCulture), Percent = percent };
+            float.Parse(text.Trim().TrimEnd('%').Replace("px", ""), CultureInfo.InvariantCulture);
+            return new ElementSize();
         }
     }
 
     /// <summary>
     /// Four sides written in a template as "all", "horizontal,vertical" or "left,top,right,bottom".
+    /// Nothing reads the sides, so only their form is checked.
     /// </summary>
     public class ElementMargin
     {
-        public ElementSize Left;
-        public ElementSize Top;
-        public ElementSize Right;
-        public ElementSize Bottom;
-
         internal static ElementMargin Parse(string text)
         {
             var parts = text.Split(',');
-            Func<int, ElementSize> side = i => ElementSize.Parse(parts[i % parts.Length]);
-            return new ElementMargin { Left = side(0), Top = side(1), Right = side(2), Bottom = side(3) };
+            for (var i = 0; i < 4; i++)
+            {
+                ElementSize.Parse(parts[i % parts.Length]);
+            }
+            return new ElementMargin();
         }
     }
 
     /// <summary>
-    /// A sprite named by its path. The art is blank, so a path yields a blank sprite.
+    /// A sprite named by its path. The art is blank, so the path is all there is.
     /// </summary>
     public class SpriteAsset
     {
         public string Path;
-        public Sprite Sprite;
 
-        public SpriteAsset(string path, Sprite sprite = null)
+        public SpriteAsset(string path)
         {
             Path = path;
-            Sprite = sprite ?? Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
-            Sprite.name = path;
         }
 
         public override string ToString()
@@ -161,40 +152,9 @@ namespace MarkLight
     {
         private readonly List<T> _items = new List<T>();
 
-        public int Count
-        {
-            get { return _items.Count; }
-        }
-
-        public T this[int index]
-        {
-            get { return _items[index]; }
-            set
-            {
-                _items[index] = value;
-                RaiseChanged();
-            }
-        }
-
         public void Add(T item)
         {
             _items.Add(item);
-            RaiseChanged();
-        }
-
-        public bool Remove(T item)
-        {
-            var removed = _items.Remove(item);
-            if (removed)
-            {
-                RaiseChanged();
-            }
-            return removed;
-        }
-
-        public void Clear()
-        {
-            _items.Clear();
             RaiseChanged();
         }
 

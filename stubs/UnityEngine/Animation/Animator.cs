@@ -52,14 +52,6 @@ namespace UnityEngine
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
-        public float speed { get; set; } = 1f;
-
-        /// <summary>The parameters set so far by name (bool for bools and triggers); for the host.</summary>
-        public IReadOnlyDictionary<string, object> Values
-        {
-            get { return _values; }
-        }
-
         public void SetBool(string name, bool value)
         {
             _values[name] = value;
@@ -111,7 +103,7 @@ namespace UnityEngine
                 var pending = animator._pending;
                 for (int i = 0; i < pending.Count; i++)
                 {
-                    pending[i].Left -= scaledDt * animator.speed;
+                    pending[i].Left -= scaledDt;
                     if (pending[i].Left <= 1e-5f)
                     {
                         due.Add(pending[i].Method);
@@ -122,7 +114,7 @@ namespace UnityEngine
                 {
                     if (animator != null && animator.isActiveAndEnabled)
                     {
-                        animator.gameObject.SendMessage(method, null, SendMessageOptions.DontRequireReceiver);
+                        animator.gameObject.SendMessage(method, null);
                     }
                 }
             }

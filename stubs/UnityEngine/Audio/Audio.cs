@@ -1,8 +1,6 @@
 // Stand-in for Unity's audio (AudioClip, AudioSource, UnityEngine.Audio.AudioMixer): nothing
-// sounds; a source records what it plays, and counts as playing until the clip's length has gone
-// by in unscaled time (for ever when looping).
-using System.Collections.Generic;
-
+// sounds; a source counts as playing until the clip's length has gone by in unscaled time (for
+// ever when looping); the mixer takes its settings and keeps none.
 namespace UnityEngine
 {
     public class AudioClip : Object
@@ -36,14 +34,6 @@ namespace UnityEngine
 
         public bool loop { get; set; }
 
-        /// <summary>How many times Play and PlayOneShot started a clip; for the host and tests.</summary>
-        [field: System.NonSerialized]
-        public int PlayCount { get; private set; }
-
-        /// <summary>The clip the last Play or PlayOneShot started.</summary>
-        [field: System.NonSerialized]
-        public AudioClip LastPlayed { get; private set; }
-
         public bool isPlaying
         {
             get
@@ -72,7 +62,6 @@ namespace UnityEngine
             _playing = true;
             _paused = false;
             _startTime = Time.unscaledTime + delay / 44100f;
-            Started(clip);
         }
 
         public void PlayOneShot(AudioClip clip)
@@ -82,7 +71,6 @@ namespace UnityEngine
                 return;
             }
             _oneShotsEnd = Mathf.Max(_oneShotsEnd, Time.unscaledTime + clip.length);
-            Started(clip);
         }
 
         public void Pause()
@@ -96,31 +84,17 @@ namespace UnityEngine
             _paused = false;
             _oneShotsEnd = 0f;
         }
-
-        private void Started(AudioClip started)
-        {
-            PlayCount++;
-            LastPlayed = started;
-        }
     }
 }
 
 namespace UnityEngine.Audio
 {
-    /// <summary>Keeps the exposed parameters that are set on it.</summary>
+    /// <summary>Takes any exposed parameter that is set on it; nothing reads one back.</summary>
     public class AudioMixer : Object
     {
-        private readonly Dictionary<string, float> _values = new Dictionary<string, float>();
-
         public bool SetFloat(string name, float value)
         {
-            _values[name] = value;
             return true;
-        }
-
-        public bool GetFloat(string name, out float value)
-        {
-            return _values.TryGetValue(name, out value);
         }
     }
 }

@@ -3,13 +3,10 @@ using System.Globalization;
 
 namespace UnityEngine
 {
+    /// <summary>The languages the game tells apart; any other reads as English.</summary>
     public enum SystemLanguage
     {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English,
-        Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian,
-        Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian,
-        Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified,
-        ChineseTraditional, Unknown
+        English, German, Japanese, Russian, ChineseSimplified, ChineseTraditional
     }
 
     public static class Application
@@ -35,7 +32,7 @@ namespace UnityEngine
                         return lang;
                     }
                 }
-                return culture.Equals(CultureInfo.InvariantCulture) ? SystemLanguage.English : SystemLanguage.Unknown;
+                return SystemLanguage.English;
             }
         }
     }

@@ -13,13 +13,11 @@ namespace UnityEngine
     {
         public Type m_Type0;
         public Type m_Type1;
-        public Type m_Type2;
 
-        public RequireComponent(Type requiredComponent, Type requiredComponent2 = null, Type requiredComponent3 = null)
+        public RequireComponent(Type requiredComponent, Type requiredComponent2 = null)
         {
             m_Type0 = requiredComponent;
             m_Type1 = requiredComponent2;
-            m_Type2 = requiredComponent3;
         }
     }
 

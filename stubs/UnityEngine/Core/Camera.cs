@@ -1,4 +1,4 @@
-// Stand-in for Unity's Camera (orthographic projection over the Screen size), Renderer, SpriteRenderer, Sprite, Texture2D.
+// Stand-in for Unity's Camera (orthographic projection over the Screen size), Renderer and SpriteRenderer.
 namespace UnityEngine
 {
     public class Camera : Behaviour
@@ -40,22 +40,6 @@ namespace UnityEngine
         }
     }
 
-    public class Texture2D : Object
-    {
-        public Texture2D(int width, int height)
-        {
-        }
-    }
-
-    /// <summary>The art is blank: a sprite is only a named asset.</summary>
-    public class Sprite : Object
-    {
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            return new Sprite();
-        }
-    }
-
     public class Renderer : Component
     {
         public bool enabled { get; set; } = true;
@@ -63,6 +47,5 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
-        public Sprite sprite { get; set; }
     }
 }

@@ -256,7 +256,6 @@ namespace UnityEngine
             var t = go.transform;
             t._localPosition = st._localPosition;
             t._localRotation = st._localRotation;
-            t._localScale = st._localScale;
             map[st] = t;
             for (var i = 1; i < src._components.Count; i++)
             {

@@ -45,7 +45,6 @@ namespace UnityEngine
     {
         internal bool _done;
         internal int _scene = -1;
-        internal bool _single = true;
 
         public bool isDone { get { return _done; } }
         public float progress { get { return _done ? 1f : 0.9f; } }

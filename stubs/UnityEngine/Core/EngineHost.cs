@@ -242,11 +242,6 @@ namespace UnityEngine
             _destroys.Add((obj, Time._time + t));
         }
 
-        internal static void DestroyNow(Object obj)
-        {
-            Lifecycle.Destroy(obj);
-        }
-
         private static void DestroyPhase()
         {
             for (var pass = 0; pass < 10; pass++)
@@ -272,21 +267,18 @@ namespace UnityEngine
                 _loads.RemoveAt(0);
                 var (name, build) = _scenes[op._scene];
                 var scene = new Scene(op._scene, name);
-                if (op._single)
+                foreach (var go in _objects.ToArray())
                 {
-                    foreach (var go in _objects.ToArray())
+                    if (!go._destroyed && !go._asset && go.transform._parent == null && !go._dontDestroy)
                     {
-                        if (!go._destroyed && !go._asset && go.transform._parent == null && !go._dontDestroy)
-                        {
-                            Lifecycle.Destroy(go);
-                        }
+                        Lifecycle.Destroy(go);
                     }
-                    _objects.RemoveAll(g => g._destroyed || g._asset);
-                    _activeScene = scene;
                 }
+                _objects.RemoveAll(g => g._destroyed || g._asset);
+                _activeScene = scene;
                 Build(build);
                 op._done = true;
-                SceneManager.RaiseLoaded(scene, op._single ? LoadSceneMode.Single : LoadSceneMode.Additive);
+                SceneManager.RaiseLoaded(scene);
             }
         }
 

@@ -4,12 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions
-    {
-        RequireReceiver,
-        DontRequireReceiver
-    }
-
     public sealed class GameObject : Object
     {
         internal readonly List<Component> _components = new List<Component>();
@@ -79,7 +73,7 @@ namespace UnityEngine
         {
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (var needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                foreach (var needed in new[] { req.m_Type0, req.m_Type1 })
                 {
                     if (needed != null && GetComponent(needed) == null)
                     {
@@ -186,13 +180,12 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Calls the method of that name, whatever its visibility, on every MonoBehaviour here.</summary>
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        /// <summary>Calls the method of that name, whatever its visibility, on each MonoBehaviour here that has one (it may be none).</summary>
+        public void SendMessage(string methodName, object value)
         {
-            var found = Running && Lifecycle.Send(this, methodName, value);
-            if (!found && options == SendMessageOptions.RequireReceiver)
+            if (Running)
             {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+                Lifecycle.Send(this, methodName, value);
             }
         }
 

@@ -99,11 +99,6 @@ namespace UnityEngine
             return (T)Cloner.Clone(original, null, true, position, rotation, false);
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Cloner.Clone(original, parent, true, position, rotation, false);
-        }
-
         /// <summary>The first one on an active, live GameObject, or null.</summary>
         public static T FindObjectOfType<T>() where T : Object
         {

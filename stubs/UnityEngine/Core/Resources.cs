@@ -6,10 +6,6 @@ namespace UnityEngine
 {
     public class TextAsset : Object
     {
-        public TextAsset()
-        {
-        }
-
         public TextAsset(string text)
         {
             this.text = text;

@@ -3,10 +3,10 @@ using System;
 
 namespace UnityEngine.SceneManagement
 {
+    /// <summary>Only single loads (the new scene replaces the old one) are made.</summary>
     public enum LoadSceneMode
     {
-        Single,
-        Additive
+        Single
     }
 
     public struct Scene
@@ -39,54 +39,32 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
         {
-            Queue(sceneBuildIndex, mode);
-        }
-
-        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            Queue(IndexOf(sceneName), mode);
+            Queue(sceneBuildIndex);
         }
 
         /// <summary>Progress holds at 0.9 until allowSceneActivation; the scene then loads at the end of the frame.</summary>
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single)
         {
-            return Queue(sceneBuildIndex, mode);
+            return Queue(sceneBuildIndex);
         }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            return Queue(IndexOf(sceneName), mode);
-        }
-
-        private static int IndexOf(string name)
-        {
-            foreach (var pair in EngineHost._scenes)
-            {
-                if (pair.Value.Item1 == name)
-                {
-                    return pair.Key;
-                }
-            }
-            return -1;
-        }
-
-        private static AsyncOperation Queue(int index, LoadSceneMode mode)
+        private static AsyncOperation Queue(int index)
         {
             if (!EngineHost._scenes.ContainsKey(index))
             {
                 Debug.LogError("Scene with build index " + index + " couldn't be loaded because it has not been added to the build settings");
                 return null;
             }
-            var op = new AsyncOperation { _scene = index, _single = mode == LoadSceneMode.Single };
+            var op = new AsyncOperation { _scene = index };
             EngineHost._loads.Add(op);
             return op;
         }
 
-        internal static void RaiseLoaded(Scene scene, LoadSceneMode mode)
+        internal static void RaiseLoaded(Scene scene)
         {
             try
             {
-                sceneLoaded?.Invoke(scene, mode);
+                sceneLoaded?.Invoke(scene, LoadSceneMode.Single);
             }
             catch (Exception e)
             {

@@ -1,22 +1,15 @@
-// Stand-in for Unity's Transform and RectTransform: a parent/child tree with local and world poses.
+// Stand-in for Unity's Transform and RectTransform: a parent/child tree with local and world poses (no scale).
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        World,
-        Self
-    }
-
     public class Transform : Component, IEnumerable
     {
         internal Transform _parent;
         internal List<Transform> _children = new List<Transform>();
         internal Vector3 _localPosition;
         internal Quaternion _localRotation = Quaternion.identity;
-        internal Vector3 _localScale = Vector3.one;
 
         public Vector3 localPosition
         {
@@ -28,12 +21,6 @@ namespace UnityEngine
         {
             get { return _localRotation; }
             set { _localRotation = value; }
-        }
-
-        public Vector3 localScale
-        {
-            get { return _localScale; }
-            set { _localScale = value; }
         }
 
         public Vector3 position
@@ -48,31 +35,20 @@ namespace UnityEngine
             set { _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
         }
 
-        public Vector3 lossyScale
-        {
-            get { return _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale); }
-        }
-
         public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
-            var inParent = _localPosition + _localRotation * Vector3.Scale(_localScale, p);
+            var inParent = _localPosition + _localRotation * p;
             return _parent == null ? inParent : _parent.TransformPoint(inParent);
         }
 
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             var inParent = _parent == null ? p : _parent.InverseTransformPoint(p);
-            var v = Quaternion.Inverse(_localRotation) * (inParent - _localPosition);
-            return new Vector3(Div(v.x, _localScale.x), Div(v.y, _localScale.y), Div(v.z, _localScale.z));
-        }
-
-        private static float Div(float a, float b)
-        {
-            return b == 0f ? 0f : a / b;
+            return Quaternion.Inverse(_localRotation) * (inParent - _localPosition);
         }
 
         public void Translate(float x, float y, float z)
@@ -114,7 +90,6 @@ namespace UnityEngine
             var was = gameObject.Running;
             var pos = position;
             var rot = rotation;
-            var scale = lossyScale;
             _parent?._children.Remove(this);
             _parent = parent;
             parent?._children.Add(this);
@@ -122,8 +97,6 @@ namespace UnityEngine
             {
                 position = pos;
                 rotation = rot;
-                var ps = parent == null ? Vector3.one : parent.lossyScale;
-                _localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
             if (parent != null && parent.gameObject._asset && !gameObject._asset)
             {
@@ -174,7 +147,6 @@ namespace UnityEngine
             t._children = _children;
             t._localPosition = _localPosition;
             t._localRotation = _localRotation;
-            t._localScale = _localScale;
             foreach (var c in _children)
             {
                 c._parent = t;

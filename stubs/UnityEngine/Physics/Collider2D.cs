@@ -1,7 +1,7 @@
 // Stand-in for Unity's 2D colliders (Collider2D, BoxCollider2D, CircleCollider2D), PhysicsMaterial2D
-// and Collision2D: axis-aligned boxes and circles placed at the transform's world position plus
-// offset, scaled by the absolute lossy scale; Physics2D does the work with them (it uses a
-// material's bounciness; friction is only kept).
+// and Collision2D: axis-aligned boxes and circles of the size set on them, placed at the
+// transform's world position; Physics2D does the work with them (with a material's bounciness and
+// friction).
 namespace UnityEngine
 {
     public class PhysicsMaterial2D : Object
@@ -29,18 +29,9 @@ namespace UnityEngine
     {
         public bool isTrigger { get; set; }
 
-        public Vector2 offset { get; set; }
-
         public PhysicsMaterial2D sharedMaterial { get; set; }
 
         internal abstract Shape2D GetShape();
-
-        internal Vector2 WorldCenter(out Vector3 scale)
-        {
-            var s = transform.lossyScale;
-            scale = new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), 1f);
-            return transform.TransformPoint(offset);
-        }
     }
 
     public class BoxCollider2D : Collider2D
@@ -49,9 +40,7 @@ namespace UnityEngine
 
         internal override Shape2D GetShape()
         {
-            Vector3 scale;
-            var center = WorldCenter(out scale);
-            return new Shape2D { Center = center, Half = new Vector2(size.x * scale.x, size.y * scale.y) * 0.5f };
+            return new Shape2D { Center = transform.position, Half = size * 0.5f };
         }
     }
 
@@ -61,26 +50,21 @@ namespace UnityEngine
 
         internal override Shape2D GetShape()
         {
-            Vector3 scale;
-            var center = WorldCenter(out scale);
-            return new Shape2D { IsCircle = true, Center = center, Radius = radius * Mathf.Max(scale.x, scale.y) };
+            return new Shape2D { IsCircle = true, Center = transform.position, Radius = radius };
         }
     }
 
     /// <summary>A contact as one side sees it: collider and rigidbody are the other side's.</summary>
     public class Collision2D
     {
-        internal Collision2D(Collider2D collider, Collider2D otherCollider, Rigidbody2D rigidbody, Vector2 relativeVelocity)
+        internal Collision2D(Collider2D collider, Rigidbody2D rigidbody, Vector2 relativeVelocity)
         {
             this.collider = collider;
-            this.otherCollider = otherCollider;
             this.rigidbody = rigidbody;
             this.relativeVelocity = relativeVelocity;
         }
 
         public Collider2D collider { get; private set; }
-
-        public Collider2D otherCollider { get; private set; }
 
         public Rigidbody2D rigidbody { get; private set; }
 

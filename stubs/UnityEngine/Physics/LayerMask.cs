@@ -8,12 +8,6 @@ namespace UnityEngine
 
         private int _mask;
 
-        public int value
-        {
-            get { return _mask; }
-            set { _mask = value; }
-        }
-
         /// <summary>The layer table by index; called by EngineHost.SetLayers.</summary>
         internal static void SetTable(string[] namesByIndex)
         {

@@ -294,12 +294,12 @@ namespace UnityEngine
             }
             if (trigger)
             {
-                self.Collider.gameObject.SendMessage("OnTrigger" + phase + "2D", other.Collider, SendMessageOptions.DontRequireReceiver);
+                self.Collider.gameObject.SendMessage("OnTrigger" + phase + "2D", other.Collider);
                 return;
             }
             var relative = Velocity(self.Body) - Velocity(other.Body);
-            var collision = new Collision2D(other.Collider, self.Collider, other.Body, relative);
-            self.Collider.gameObject.SendMessage("OnCollision" + phase + "2D", collision, SendMessageOptions.DontRequireReceiver);
+            var collision = new Collision2D(other.Collider, other.Body, relative);
+            self.Collider.gameObject.SendMessage("OnCollision" + phase + "2D", collision);
         }
 
         private static Vector2 Velocity(Rigidbody2D body)

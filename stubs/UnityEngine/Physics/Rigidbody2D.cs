@@ -1,10 +1,10 @@
-// Stand-in for Unity's Rigidbody2D: a point body that Physics2D.Step moves by its velocity (and,
-// when dynamic, by gravity and forces) each fixed step; it does not rotate.
+// Stand-in for Unity's Rigidbody2D: a point body of unit mass that Physics2D.Step moves by its
+// velocity (and, when dynamic, by gravity) each fixed step; it does not rotate.
 namespace UnityEngine
 {
+    /// <summary>Only impulses (an instant change of velocity) are applied.</summary>
     public enum ForceMode2D
     {
-        Force = 0,
         Impulse = 1
     }
 
@@ -15,23 +15,17 @@ namespace UnityEngine
         FreezePositionX = 1,
         FreezePositionY = 2,
         FreezeRotation = 4,
-        FreezePosition = 3,
         FreezeAll = 7
     }
 
     public class Rigidbody2D : Component
     {
-        [System.NonSerialized]
-        private Vector2 _force;
-
         [field: System.NonSerialized]
         public Vector2 velocity { get; set; }
 
-        public float mass { get; set; } = 1f;
-
         public float gravityScale { get; set; } = 1f;
 
-        /// <summary>Kinematic bodies move by their velocity only: no gravity, forces or push-out.</summary>
+        /// <summary>Kinematic bodies move by their velocity only: no gravity, impulses or push-out.</summary>
         public bool isKinematic { get; set; }
 
         public RigidbodyConstraints2D constraints { get; set; }
@@ -42,16 +36,10 @@ namespace UnityEngine
             set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
         }
 
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
+        /// <summary>An impulse: the velocity changes by force (the mass is 1) at once.</summary>
+        public void AddForce(Vector2 force, ForceMode2D mode)
         {
-            if (mode == ForceMode2D.Impulse)
-            {
-                velocity += force / mass;
-            }
-            else
-            {
-                _force += force;
-            }
+            velocity += force;
         }
 
         /// <summary>The world point in the body's local space (rotation undone, scale ignored).</summary>
@@ -73,14 +61,13 @@ namespace UnityEngine
             get { return !isKinematic; }
         }
 
-        /// <summary>One fixed step of motion: velocity from gravity and forces, then position.</summary>
+        /// <summary>One fixed step of motion: velocity from gravity, then position.</summary>
         internal void Integrate(float dt)
         {
             if (IsDynamic)
             {
-                velocity += (Physics2D.gravity * gravityScale + _force / mass) * dt;
+                velocity += Physics2D.gravity * gravityScale * dt;
             }
-            _force = Vector2.zero;
             velocity = Freeze(velocity);
             if (velocity != Vector2.zero)
             {

@@ -17,7 +17,6 @@ namespace UnityEngine.SocialPlatforms
     public interface IUserProfile
     {
         string id { get; }
-        string userName { get; }
     }
 
     public interface ILocalUser : IUserProfile
@@ -29,7 +28,6 @@ namespace UnityEngine.SocialPlatforms
     public interface IAchievement
     {
         string id { get; }
-        double percentCompleted { get; }
     }
 
     public interface IScore
@@ -45,7 +43,6 @@ namespace UnityEngine.SocialPlatforms
         public ILocalUser localUser => this;
         public bool authenticated => false;
         public string id => "0";
-        public string userName => "";
 
         public void Authenticate(Action<bool, string> callback)
         {

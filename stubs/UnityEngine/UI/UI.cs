@@ -1,6 +1,6 @@
-// Stand-in for Unity's UnityEngine.UI parts the scripts use: Text, Button (a click on an active,
-// enabled one invokes onClick) and Slider (its value kept within its range, changes reported to
-// onValueChanged).
+// Stand-in for Unity's UnityEngine.UI parts the scripts use: Text (a type only), Button (a click on
+// an active, enabled one invokes onClick) and Slider (its value kept within its range, changes
+// reported to onValueChanged).
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -8,7 +8,6 @@ namespace UnityEngine.UI
 {
     public class Text : UIBehaviour
     {
-        public string text { get; set; } = string.Empty;
     }
 
     public class Button : UIBehaviour, IPointerClickHandler
