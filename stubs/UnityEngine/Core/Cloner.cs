@@ -193,7 +193,7 @@ namespace UnityEngine
         {
             if (Object.IsDead(original))
             {
-                throw new ArgumentException("The Object you want to instantiate is null.");
+                throw new ArgumentException("Instantiate was given no object (null or destroyed) to copy.");
             }
             var src = original as GameObject ?? (original as Component)?.gameObject;
             if (src == null)

@@ -73,7 +73,7 @@ namespace UnityEngine
             var m = Lifecycle.Find(GetType(), methodName, value != null);
             if (m == null)
             {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+                Debug.LogError("StartCoroutine: " + GetType().Name + " has no routine named " + methodName);
                 return null;
             }
             var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });

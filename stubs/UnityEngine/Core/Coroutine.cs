@@ -70,7 +70,7 @@ namespace UnityEngine
             }
             if (!owner.gameObject.Running || owner._destroyed)
             {
-                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("StartCoroutine on " + owner.name + ": the object is inactive or destroyed, so the routine does not run");
                 return null;
             }
             var c = new Coroutine { _owner = owner, _methodName = methodName };

@@ -52,7 +52,7 @@ namespace UnityEngine.SceneManagement
         {
             if (!EngineHost._scenes.ContainsKey(index))
             {
-                Debug.LogError("Scene with build index " + index + " couldn't be loaded because it has not been added to the build settings");
+                Debug.LogError("LoadScene: no build scene " + index + " was added with EngineHost.AddScene");
                 return null;
             }
             var op = new AsyncOperation { _scene = index };
