@@ -193,7 +193,7 @@ namespace UnityEngine
         {
             if (Object.IsDead(original))
             {
-                throw new ArgumentException("The Object you want to instantiate is null.");
+                throw new ArgumentException("Instantiate was given no object (null or destroyed) to copy.");
             }
             var src = original as GameObject ?? (original as Component)?.gameObject;
             if (src == null)
@@ -256,7 +256,6 @@ namespace UnityEngine
             var t = go.transform;
             t._localPosition = st._localPosition;
             t._localRotation = st._localRotation;
-            t._localScale = st._localScale;
             map[st] = t;
             for (var i = 1; i < src._components.Count; i++)
             {

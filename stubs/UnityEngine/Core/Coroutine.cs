@@ -45,7 +45,6 @@ namespace UnityEngine
     {
         internal bool _done;
         internal int _scene = -1;
-        internal bool _single = true;
 
         public bool isDone { get { return _done; } }
         public float progress { get { return _done ? 1f : 0.9f; } }
@@ -71,7 +70,7 @@ namespace UnityEngine
             }
             if (!owner.gameObject.Running || owner._destroyed)
             {
-                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("StartCoroutine on " + owner.name + ": the object is inactive or destroyed, so the routine does not run");
                 return null;
             }
             var c = new Coroutine { _owner = owner, _methodName = methodName };
