@@ -3,11 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Text;
-using Components;
-using Components.Helpers;
-using Components.UI.Views;
 using Data;
 using MarkLight;
 using Mem;

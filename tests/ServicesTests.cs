@@ -3,13 +3,11 @@
 using System;
 using System.IO;
 using Components;
-using Components.Analitycs;
 using Components.Integrations;
 using Components.UI.Views;
 using Data;
 using GooglePlayGames;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using Utils;
 using Xunit;
 

@@ -6,8 +6,6 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using Components;
 using Components.Analitycs;
-using Components.Integrations;
-using Data;
 using MarkLight.Views.UI;
 using MarkLight;
 using UnityEngine;

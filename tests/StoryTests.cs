@@ -1,11 +1,9 @@
 // Jobs 4 to 11 through the example's scene 1: the story map, buying levels, playing, finishing and
 // dying in a level, pause and settings, the character store and the coin shop.
 using System.Linq;
-using System.Reflection;
 using Assets.Scripts.Components;
 using Components;
 using Components.Helpers;
-using Components.Integrations;
 using Components.UI.Views;
 using Data;
 using MarkLight;
