@@ -5,7 +5,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 namespace Example
 {
@@ -26,12 +25,7 @@ namespace Example
                     scene = int.Parse(args[i], CultureInfo.InvariantCulture);
                 }
             }
-            Scenes.Register();
-            // The first frame loads the scene and the second starts it, so its Start has run
-            // before the first command.
-            SceneManager.LoadScene(scene);
-            EngineHost.Step();
-            EngineHost.Step();
+            Scenes.StartAt(scene);
             var commands = new Commands(Console.Out);
             string line;
             while ((line = Console.ReadLine()) != null)

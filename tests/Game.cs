@@ -5,7 +5,6 @@ using System.Reflection;
 using Components.Integrations;
 using Example;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -29,11 +28,8 @@ namespace Tests
             {
                 EngineHost.DataFolder = dataFolder;
             }
-            Scenes.Register();
             _commands = new Commands(Log);
-            SceneManager.LoadScene(scene);
-            EngineHost.Step();
-            EngineHost.Step();
+            Scenes.StartAt(scene);
         }
 
         /// <summary>Runs input commands, one a line, and returns what they printed.</summary>
