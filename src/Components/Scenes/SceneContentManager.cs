@@ -124,11 +124,11 @@ namespace Components.Scenes
                 Destroy(_currentSceneContent);
             }
 
-            // id must be a valid index into _scenes. The counter below advances by one whatever id
-            // is: starting from 0, loading id 3 makes the next SwitchToNext load _scenes[1].
+            // id must be a valid index into _scenes. The counter follows it: loading id 3 makes
+            // the next SwitchToNext load _scenes[4].
             _currentSceneContent = InstantiateLevel(_scenes[id]);
 
-            _currentSceneIndex++;
+            _currentSceneIndex = id + 1;
 
             var player = FindObjectOfType<Player>();
 

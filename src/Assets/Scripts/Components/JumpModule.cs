@@ -84,14 +84,14 @@ namespace Assets.Scripts.Components
 
         /// <summary>
         /// Squares the current vertical velocity, so the sign of the velocity does not matter. For
-        /// vy 4 and gravity -9.81: (0 - 16) / 2 * -9.81 = 78.48.
+        /// vy 4 and gravity -9.81: (0 - 16) / (2 * -9.81) = 0.815.
         /// </summary>
         public float ReachHeight()
         {
             float finalVelocity = 0f;
             float initialVelocity = _rigidbody.velocity.y;
             float gravity = Physics2D.gravity.y;
-            return ((Mathf.Pow(finalVelocity, 2f) - Mathf.Pow(initialVelocity, 2f)) / 2f) * gravity;
+            return (Mathf.Pow(finalVelocity, 2f) - Mathf.Pow(initialVelocity, 2f)) / (2f * gravity);
         }
 
         public void Update()

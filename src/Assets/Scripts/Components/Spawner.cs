@@ -126,7 +126,7 @@ namespace Assets.Scripts.Components
             
             // Progress ratio of the player. With _from at x 0 and _to at 200, a player at 50 gives
             // 50 / 200 = 0.25.
-            _distanceLeft = Mathf.Abs((_player.transform.position.x + Mathf.Abs(_from.position.x))/(_to.position.x - _from.position.x + Mathf.Abs(_from.position.x)));
+            _distanceLeft = Mathf.Abs((_player.transform.position.x - _from.position.x)/(_to.position.x - _from.position.x));
 
             _timeLeft = _spawnLeftIntensity.GetTime( _distanceLeft );
             _timeRight = _spawnRightIntensity.GetTime( _distanceLeft );

@@ -30,9 +30,17 @@ namespace Assets.Scripts.Components {
                 }
 	    }
 
+        /// <summary>
+        /// Past the last waypoint it points back at the first, where the next step turns; with no
+        /// waypoints there is no direction.
+        /// </summary>
         public Vector3 GetDirection()
         {
-            Vector3 destination = _waypoints[_current].position;
+            if (_waypoints.Length == 0)
+            {
+                return Vector3.zero;
+            }
+            Vector3 destination = _waypoints[_current % _waypoints.Length].position;
             destination.y = transform.position.y;
             Vector3 direction = destination - transform.position;
             return direction;
