@@ -74,14 +74,27 @@ namespace Tests
         }
 
         [Fact]
-        public void AchievementGroupsReachThePlatform()
+        public void AchievementGroupsReachThePlatformButNotTheCompletedOnes()
         {
-            var game = SignedIn();
-            AchievementHelper.Current.IncrementGroup(2, "ACHIEVEMENT_TREES_1", "ACHIEVEMENT_TREES_2");
-            AchievementHelper.Current.IncrementGroup(3, "ACHIEVEMENT_TREES_1");
-            Social.ShowAchievementsUI();
-            Assert.Contains("ACHIEVEMENT_TREES_1: 0%, 5 steps", game.Log.ToString());
-            Assert.Contains("ACHIEVEMENT_TREES_2: 0%, 2 steps", game.Log.ToString());
+            var folder = Path.Combine(Path.GetTempPath(), "services-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                SignedIn(folder);
+                Social.ReportProgress("ACHIEVEMENT_TREES_3", 100, success => { });
+                // The next sign-in loads it as completed.
+                var game = SignedIn(folder);
+                AchievementHelper.Current.IncrementGroup(2, "ACHIEVEMENT_TREES_1", "ACHIEVEMENT_TREES_2");
+                AchievementHelper.Current.IncrementGroup(3, "ACHIEVEMENT_TREES_1", "ACHIEVEMENT_TREES_3");
+                Social.ShowAchievementsUI();
+                Assert.Contains("ACHIEVEMENT_TREES_1: 0%, 5 steps", game.Log.ToString());
+                Assert.Contains("ACHIEVEMENT_TREES_2: 0%, 2 steps", game.Log.ToString());
+                Assert.Contains("ACHIEVEMENT_TREES_3: 100%, 0 steps", game.Log.ToString());
+            }
+            finally
+            {
+                EngineHost.Reset();
+                Directory.Delete(folder, true);
+            }
         }
 
         [Fact]

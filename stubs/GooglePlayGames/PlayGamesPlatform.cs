@@ -257,6 +257,7 @@ namespace GooglePlayGames
         {
             public string id { get; set; }
             public double percentCompleted { get; set; }
+            public bool completed => percentCompleted >= 100.0;
             public int steps;
         }
 

@@ -32,7 +32,7 @@ namespace Components.Integrations {
         }
 
         private void LoadAchivements() {
-            GPlayUtility.IfUserAuthorized(() => Social.LoadAchievements(achievementArray => { }),
+            GPlayUtility.IfUserAuthorized(() => Social.LoadAchievements(achievementArray => { _achievements = achievementArray; }),
                 () => {
                     Debug.Log("Cannot load achievments");
                 });
@@ -60,7 +60,8 @@ namespace Components.Integrations {
                 Debug.Log("Achievements not loaded");
                 return true;
             }
-            return _achievements.Select(achievement => achievement.id.Equals(id)).FirstOrDefault();
+            // An id missing from the loaded list counts as not completed too.
+            return !_achievements.Any(achievement => achievement.id.Equals(id) && achievement.completed);
         }
 
         private void IncrementAchievement(string achievementId, int step = 1) {

@@ -28,6 +28,7 @@ namespace UnityEngine.SocialPlatforms
     public interface IAchievement
     {
         string id { get; }
+        bool completed { get; }
     }
 
     public interface IScore
