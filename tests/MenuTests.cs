@@ -3,16 +3,20 @@
 // the in-level menu, the end of a level with its ad, a mid-level ad; the enemy spawner and the hint.
 using System;
 using System.Linq;
+using System.Reflection;
 using Assets.Scripts.Components;
 using Components;
 using Components.Helpers;
+using Components.Scenes;
 using Data;
 using MarkLight;
 using NEvents;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Tests
 {
@@ -145,6 +149,15 @@ namespace Tests
             Assert.Equal(5, Scene());
             Assert.False(new LevelHelper().LoadSavedData().Locations[0].Levels[1].Locked);
             Assert.True(new LevelHelper().LoadSavedData().Locations[0].Levels[2].Locked);
+
+            // An ad due at its end but none loaded: the results all the same.
+            game.Do("run 2");
+            PlayerPrefs.SetInt("RateCounter", 8);
+            EventHub.Current.Publish(EventTypes.EndLevel);
+            Assert.Equal("AdsState", Page());
+            Advertisement.NoAdReadyNextForTest();
+            game.Do("run 1.1");
+            Assert.Equal("ResultState", Page());
         }
 
         [Fact]
@@ -152,17 +165,30 @@ namespace Tests
         {
             var game = new Game(4);
             game.Do("run 2");
-            PlayerPrefs.SetInt("RateCounter", 4);
             int continued = 0;
+            // No ad due: it runs at once.
+            PlayerPrefs.SetInt("RateCounter", 1);
+            EventHub.Current.Publish<Action>(EventTypes.ShowAdvertisement, () => continued++);
+            Assert.Equal(1, continued);
+            Assert.Equal("InGame", Page());
+
+            PlayerPrefs.SetInt("RateCounter", 4);
             EventHub.Current.Publish<Action>(EventTypes.ShowAdvertisement, () => continued++);
             Assert.Equal("AdsState", Page());
             game.Do("run 1.1");
-            Assert.Equal(1, continued);
+            Assert.Equal(2, continued);
 
             EventHub.Current.Publish<Action>(EventTypes.ShowAdvertisement, () => continued++);
             Assert.Equal("AddOffer", Page());
             game.Do("click DenyOffer");
-            Assert.Equal(2, continued);
+            Assert.Equal(3, continued);
+
+            // An ad due but none loaded: it runs all the same.
+            PlayerPrefs.SetInt("RateCounter", 8);
+            EventHub.Current.Publish<Action>(EventTypes.ShowAdvertisement, () => continued++);
+            Advertisement.NoAdReadyNextForTest();
+            game.Do("run 1.1");
+            Assert.Equal(4, continued);
         }
 
         [Fact]
@@ -178,6 +204,14 @@ namespace Tests
             game.Do("pointer Hint(Clone) click", "run 0.5");
             Assert.False(Player.Instance.IsStopped);
             Assert.True(Player.Instance.transform.position.x > 9f);
+
+            // Progress counts from the start marker, wherever it stands: halfway to the end is a half.
+            var end = Object.FindObjectOfType<EndLevel>().transform.position.x;
+            var x = Player.Instance.transform.position.x;
+            Object.FindObjectOfType<SceneContent>().PlayerPosition.position = new Vector3(2f * x - end, 1f, 0f);
+            game.Do("run 0.02");
+            var progress = (float)typeof(Spawner).GetField("_distanceLeft", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Object.FindObjectOfType<Spawner>());
+            Assert.Equal(0.5f, progress, 1);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
-// Stand-in for Unity Ads (UnityEngine.Advertisements): always initialized and ready; showing a
-// placement prints it and reports the ad as watched to the end (ShowResult.Finished) at once.
+// Stand-in for Unity Ads (UnityEngine.Advertisements): always initialized, and ready unless a test
+// has called NoAdReadyNextForTest(); showing a placement prints it and reports the ad as watched to
+// the end (ShowResult.Finished) at once.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -25,9 +26,24 @@ namespace UnityEngine.Advertisements
             return true;
         }
 
+        private static bool _notReadyNext;
+
+        static Advertisement()
+        {
+            EngineHost.Resetting += () => _notReadyNext = false;
+        }
+
+        /// <summary>For tests only: the next readiness check (one only) answers false, as with no ad loaded.</summary>
+        public static void NoAdReadyNextForTest()
+        {
+            _notReadyNext = true;
+        }
+
         public static bool IsReady(string placementId)
         {
-            return true;
+            var ready = !_notReadyNext;
+            _notReadyNext = false;
+            return ready;
         }
 
         public static void Show(string placementId, ShowOptions showOptions)

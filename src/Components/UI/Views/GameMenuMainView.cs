@@ -261,14 +261,15 @@ namespace Components.UI.Views
         /// <summary>
         /// Handles a ShowAdvertisement request that carries what to do afterwards. An Ad result
         /// opens the ad screen and an Offer result opens "AddOffer"; both hide currency and options
-        /// and keep the action. A None result switches nothing and keeps no action. The ad rate is
-        /// incremented in every case.
+        /// and keep the action. A None result switches nothing and runs the action at once. The ad
+        /// rate is incremented in every case.
         /// </summary>
         private void ShowAdReload(Action obj)
         {
             var showType = AdvertisementHelper.ResolveTypeOfAd();
             if (showType.Equals(AdvertisementHelper.ShowType.None))
             {
+                obj.Invoke();
             }
             else if (showType.Equals(AdvertisementHelper.ShowType.Ad))
             {
@@ -363,8 +364,13 @@ namespace Components.UI.Views
 
         IEnumerator Throttle(float seconds)
         {
-            // Real time is required here: Time.timeScale is 0, so a scaled wait would never end.
+            // Real time is required here: Time.timeScale is 0, so a scaled wait would never end. A
+            // pause opened meanwhile is left first.
             yield return new WaitForSecondsRealtime(seconds);
+            while (IsGameOnPause)
+            {
+                yield return null;
+            }
             Time.timeScale = 1f;
             CurrencyGroup.IsActive.Value = true;
             Options.IsActive.Value = true;
@@ -446,12 +452,15 @@ namespace Components.UI.Views
 
         private void ShowAd(string id)
         {
-            // When the ad is not ready, nothing is shown and no callback fires, so the view stays
-            // where it is.
+            // When the ad is not ready, nothing is shown and it counts as skipped.
             if (Advertisement.IsReady(id))
             {
                 var options = new ShowOptions { resultCallback = ResultCallback };
                 Advertisement.Show(id, options);
+            }
+            else
+            {
+                ResultCallback(ShowResult.Skipped);
             }
         }
 
@@ -467,6 +476,10 @@ namespace Components.UI.Views
                     { ResultCallback(show, callback); }
                 };
                 Advertisement.Show(id, options);
+            }
+            else
+            {
+                ResultCallback(ShowResult.Skipped, callback);
             }
         }
 
