@@ -62,6 +62,7 @@ namespace Tests
             Assert.Contains("[Ads] showing placement reviveRewardedVideo", output);
             Assert.Contains("switcher ScreenSwitcher: InGameScreen", output);
             Assert.False(Player.IsDead);
+            Assert.False(View.IsPlayerLoose.Value);
             Assert.InRange(Player.transform.position.x, deathX - 10f, deathX - 2f);
 
             // Second death: the no-ads offer, denied, then results; now the coins revive.

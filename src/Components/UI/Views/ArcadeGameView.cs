@@ -601,6 +601,7 @@ namespace Components.UI.Views
 						// back to 1.
 						Time.timeScale = 0;
 
+						this.IsPlayerLoose.Value = false;
 						this._isPlayerLoose = false;
 
 						this.StartCoroutine(this.MakeDelayRealtime(() =>
