@@ -1,5 +1,6 @@
 // Jobs 4 to 11 through the example's scene 1: the story map, buying levels, playing, finishing and
 // dying in a level, pause and settings, the character store and the coin shop.
+using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Components;
 using Components;
@@ -101,6 +102,26 @@ namespace Tests
             game.Do("press LeftClickableArea", "click RightClickableArea");
             Assert.True(Hero.GetComponent<Animator>().GetBool("IsDashing"));
             game.Do("release LeftClickableArea");
+
+            // A long press ends with one long release, of its own side, whatever the other side does.
+            var longReleases = new List<TwoSideTapControllerView.ViewSide>();
+            System.Action<TwoSideTapControllerView.TapEventArgs> onLongRelease = e => longReleases.Add(e.Side);
+            TwoSideTapControllerView.TapEvents.OnTapUpLong += onLongRelease;
+            game.Do("press LeftClickableArea", "run 0.3", "click RightClickableArea", "release LeftClickableArea");
+            TwoSideTapControllerView.TapEvents.OnTapUpLong -= onLongRelease;
+            Assert.Equal(new[] { TwoSideTapControllerView.ViewSide.Left }, longReleases);
+        }
+
+        [Fact]
+        public void RestartWhileLatchedGivesTheSpeedBackOnTheNextTap()
+        {
+            var game = new Game(1);
+            game.Do(ToTheSaw);
+            game.Do("run 1");
+            Assert.True(Hero.Speed < 450f);
+            game.Do("click Options", "click RestartButton", "run 1.5", "click RightClickableArea");
+            Assert.Equal("GameController", Screen);
+            Assert.Equal(450f, Hero.Speed);
         }
 
         [Fact]

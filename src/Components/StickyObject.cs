@@ -54,6 +54,15 @@ namespace Components
         /// </summary>
         public static void RemovesStickyObjects()
         {
+            // Enemies destroyed while latched, with their level, are dropped and give the speed
+            // they took back to a player that is still there.
+            while (StickyObjects.Count > 0 && StickyObjects.Peek() == null)
+            {
+                var destroyed = StickyObjects.Pop();
+                if (destroyed._player != null)
+                    destroyed._player.UpSpeed(destroyed._speedDown);
+            }
+
             if (StickyObjects.Count == 0)
             {
                 return;

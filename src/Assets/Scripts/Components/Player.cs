@@ -844,14 +844,15 @@ namespace Assets.Scripts.Components
 
 		public void OnDestroy()
 		{
-			// The tap events are static and would keep calling a destroyed hero. The mode at
-			// destroy time decides whether the sticky-object handler is removed too.
+			// The tap events are static and would keep calling a destroyed hero. The sticky-object
+			// handler is removed in either mode, as the mode may have changed since Start.
 			if (IsArcadeMode)
 			{
 				TwoSideTapControllerView.TapEvents.OnTapDown -= TapEventsOnOnTapDown;
 				TwoSideTapControllerView.TapEvents.OnTapDownLong -= TapEventsOnOnTapDownLong;
 				TwoSideTapControllerView.TapEvents.OnTapUpLong -= TapEventsOnOnTapUpLong;
 				TwoSideTapControllerView.TapEvents.OnTapUp -= TapEventsOnOnTapUp;
+				TwoSideTapControllerView.TapEvents.OnTapDown -= StickyObject.RemovesStickyObjects;
 			}
 			else
 			{

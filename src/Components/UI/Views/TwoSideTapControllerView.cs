@@ -32,13 +32,12 @@ namespace Components.UI.Views
         }
 
         /// <summary>
-        /// The long-press check covers both sides, but TapUpLong is sent with the side of the
-        /// region that was released.
+        /// TapUpLong is sent only when the region that was released was itself long-pressed.
         /// </summary>
         public void OnTapOrClickUp(InteractableRegion sender)
         {
             FireEvent(TapEvents.EventType.TapUp, sender);
-            if (_leftTap.LongPressed || _rightTap.LongPressed)
+            if ((GetSide(sender).Equals(ViewSide.Left) ? _leftTap : _rightTap).LongPressed)
             {
                 FireEvent(TapEvents.EventType.TapUpLong, sender);
             }
