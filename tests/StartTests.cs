@@ -46,6 +46,12 @@ namespace Tests
         [Fact]
         public void AnalyticsWaitsForTheNetworkThenSendsAndClearsTheCounts()
         {
+            // Not signed in: nothing goes out, and the counts stay for the next send.
+            EngineHost.Reset();
+            AnalitycEvents.Increment(AnalitycEvents.CharacterBought, 2);
+            new GameAnalitycs(new GooglePlayServiceAnalitycsProvider(), new Session(), new UnityLocalStorageProvider()).Send();
+            Assert.Equal(2, PlayerPrefs.GetInt(AnalitycEvents.CharacterBought));
+
             var previous = HttpClient.DefaultProxy;
             try
             {

@@ -37,8 +37,11 @@ namespace Components.Analitycs
         {
             // The ids come from AnalitycEvents, not from this class's own constants.
             var ids = ReflectionUtility.GetFieldValuesByCustomAttribute<EventIdAttribute, string>(typeof(AnalitycEvents));
-            _analitycsProvider.SendAnalitycs(GatherEventsValues(ids));
-            _storageProvider.Flush(ids, () => 0);
+            // The counts are cleared only once they were sent.
+            if (_analitycsProvider.SendAnalitycs(GatherEventsValues(ids)))
+            {
+                _storageProvider.Flush(ids, () => 0);
+            }
         }
 
         private Dictionary<string, int> GatherEventsValues(List<string> ids)

@@ -1,5 +1,5 @@
 /*
- * Sends a batch of analytics event counts, keyed by event id.
+ * Sends a batch of analytics event counts, keyed by event id, and tells whether they were sent.
  */
 using System.Collections.Generic;
 
@@ -7,6 +7,6 @@ namespace Components.Analitycs
 {
     public interface IAnalitycsProvider
     {
-        void SendAnalitycs(Dictionary<string, int> eventsValues);
+        bool SendAnalitycs(Dictionary<string, int> eventsValues);
     }
 }
