@@ -104,8 +104,9 @@ namespace Data
         {
             System.Text.StringBuilder sb = new System.Text.StringBuilder(string.Empty);
             sb.Append("{");
-            // Each entry goes on its own line, so the closing brace follows the last line break.
-            foreach (LevelExtendedInfo levelExtendedInfo in this.LevelExtendedInfos)
+            // Each entry goes on its own line, so the closing brace follows the last line break. A
+            // list without entries prints just the braces.
+            foreach (LevelExtendedInfo levelExtendedInfo in this.LevelExtendedInfos ?? new LevelExtendedInfo[0])
             {
                 sb.AppendLine(levelExtendedInfo.ToString());
             }

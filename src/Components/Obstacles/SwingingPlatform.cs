@@ -32,8 +32,9 @@ namespace Components.Obstacles
 
         private void FixedUpdate()
         {
-            if (_platform.transform.rotation.eulerAngles.z>1||
-                _platform.transform.rotation.eulerAngles.z<1
+            // eulerAngles.z runs from 0 to 360, so a slight tilt the other way reads just under 360.
+            if (_platform.transform.rotation.eulerAngles.z>1&&
+                _platform.transform.rotation.eulerAngles.z<359
                 )
             {
                 if (_isFree)
@@ -66,7 +67,7 @@ namespace Components.Obstacles
                 }
             }
 
-            if (System.Math.Abs(_platform.transform.rotation.eulerAngles.z)<1f)
+            if (_platform.transform.rotation.eulerAngles.z<1f||_platform.transform.rotation.eulerAngles.z>359f)
             {
                 _hinge.useMotor = false;
             }

@@ -1,7 +1,7 @@
 /*
  * Marked obsolete. On first contact with an Enemy-tagged body that has an Enemy component, it
- * stops that enemy and plays the Collapse animation; OnAnimationEnds then releases the enemy and
- * destroys the trap.
+ * stops that enemy and plays the Collapse animation; OnAnimationEnds then releases the enemy, if
+ * one was caught, and destroys the trap.
  */
 using System;
 using UnityEngine;
@@ -39,7 +39,10 @@ namespace Assets.Scripts.Components
 
         public void OnAnimationEnds()
         {
-            _enemy.Release();
+            if (_enemy != null)
+            {
+                _enemy.Release();
+            }
             Destroy(gameObject);
         }
     }

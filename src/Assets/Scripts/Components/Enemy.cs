@@ -74,11 +74,11 @@ namespace Assets.Scripts.Components {
         {
             base.Update();
             // The timer runs only while touching the player and below the delay. With a delay of
-            // 0.5 and a fixed step of 0.02, it reaches the delay after 25 frames, resets and arms
-            // _isTime for the kill check.
+            // 0.5, it reaches the delay after 0.5 seconds of frames, resets and arms _isTime for
+            // the kill check.
             if (_timer < _killDelay&&IsOnCollision)
             {
-                _timer += Time.fixedDeltaTime;
+                _timer += Time.deltaTime;
                 _isTime = false;
                 if (_timer >= _killDelay)
                 {
