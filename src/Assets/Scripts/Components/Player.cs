@@ -844,24 +844,13 @@ namespace Assets.Scripts.Components
 
 		public void OnDestroy()
 		{
-			// The tap events are static and would keep calling a destroyed hero. The sticky-object
-			// handler is removed in either mode, as the mode may have changed since Start.
-			if (IsArcadeMode)
-			{
-				TwoSideTapControllerView.TapEvents.OnTapDown -= TapEventsOnOnTapDown;
-				TwoSideTapControllerView.TapEvents.OnTapDownLong -= TapEventsOnOnTapDownLong;
-				TwoSideTapControllerView.TapEvents.OnTapUpLong -= TapEventsOnOnTapUpLong;
-				TwoSideTapControllerView.TapEvents.OnTapUp -= TapEventsOnOnTapUp;
-				TwoSideTapControllerView.TapEvents.OnTapDown -= StickyObject.RemovesStickyObjects;
-			}
-			else
-			{
-				TwoSideTapControllerView.TapEvents.OnTapDown -= TapEventsOnOnTapDown;
-				TwoSideTapControllerView.TapEvents.OnTapDownLong -= TapEventsOnOnTapDownLong;
-				TwoSideTapControllerView.TapEvents.OnTapUpLong -= TapEventsOnOnTapUpLong;
-				TwoSideTapControllerView.TapEvents.OnTapUp -= TapEventsOnOnTapUp;
-				TwoSideTapControllerView.TapEvents.OnTapDown -= StickyObject.RemovesStickyObjects;
-			}
+			// The tap events are static and would keep calling a destroyed hero. Every handler is
+			// removed whatever the mode, as the mode may have changed since Start.
+			TwoSideTapControllerView.TapEvents.OnTapDown -= TapEventsOnOnTapDown;
+			TwoSideTapControllerView.TapEvents.OnTapDownLong -= TapEventsOnOnTapDownLong;
+			TwoSideTapControllerView.TapEvents.OnTapUpLong -= TapEventsOnOnTapUpLong;
+			TwoSideTapControllerView.TapEvents.OnTapUp -= TapEventsOnOnTapUp;
+			TwoSideTapControllerView.TapEvents.OnTapDown -= StickyObject.RemovesStickyObjects;
 		}
 	}
 }
