@@ -48,12 +48,12 @@ public class PlatformMovement : MonoBehaviour
         }
 
         var waypoint = _waypoint.position;
-        var stupidness = waypoint - _target.transform.position;
-        if (stupidness.magnitude >= 0.5f)
+        var toWaypoint = waypoint - _target.transform.position;
+        if (toWaypoint.magnitude >= 0.5f)
         {
             // Each step covers speed times the fixed step, so the default 0.02 with a 0.02 s step
             // moves 0.0004 units.
-            _target.transform.position += stupidness.normalized * speed * Time.fixedDeltaTime;
+            _target.transform.position += toWaypoint.normalized * speed * Time.fixedDeltaTime;
         }
     }
 }

@@ -78,8 +78,7 @@ namespace Data
             // Loads the resource named LevelExtendedInfos; the overload below takes any resource
             // name.
             var textAsset = UnityEngine.Resources.Load<UnityEngine.TextAsset>("LevelExtendedInfos");
-            var info = Utils.XmlUtillity.FromTextAsset<LevelExtendedInfoList>(textAsset);
-            return info;
+            return Utils.XmlUtillity.FromTextAsset<LevelExtendedInfoList>(textAsset);
         }
 
         /// <summary>
@@ -89,8 +88,7 @@ namespace Data
         public static LevelExtendedInfoList GetDefault(string assetName)
         {
             var textAsset = UnityEngine.Resources.Load<UnityEngine.TextAsset>(assetName);
-            var info = Utils.XmlUtillity.FromTextAsset<LevelExtendedInfoList>(textAsset);
-            return info;
+            return Utils.XmlUtillity.FromTextAsset<LevelExtendedInfoList>(textAsset);
         }
 
         [XmlElement("LevelExtendedInfo", typeof(LevelExtendedInfo))]

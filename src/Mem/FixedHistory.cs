@@ -8,12 +8,12 @@ namespace Mem
 {
     public class FixedHistory<T>
     {
-        private readonly int _count;
+        private readonly int _capacity;
         private readonly List<T> _entries = new List<T>();
 
-        public FixedHistory(int count)
+        public FixedHistory(int capacity)
         {
-            _count = count;
+            _capacity = capacity;
         }
 
         public T Current
@@ -24,7 +24,7 @@ namespace Mem
         public void Save(T entry)
         {
             _entries.Add(entry);
-            if (_entries.Count > _count)
+            if (_entries.Count > _capacity)
             {
                 _entries.RemoveAt(0);
             }

@@ -84,33 +84,33 @@ namespace Utils {
         /// so a handler that calls GetSavedLanguage still sees the previous language.
         /// </summary>
         public static string SetLang(Languages language) {
-            string str;
+            string lang;
             switch (language) {
                 case Languages.Ru:
-                    str = "ru";
+                    lang = "ru";
                     break;
                 case Languages.En:
-                    str = "en";
+                    lang = "en";
                     break;
                 case Languages.De:
-                    str = "de";
+                    lang = "de";
                     break;
                 case Languages.ZhCn:
-                    str = "zh_cn";
+                    lang = "zh_cn";
                     break;
                 case Languages.ZhTw:
-                    str = "zh_tw";
+                    lang = "zh_tw";
                     break;
                 case Languages.Jp:
-                    str = "jp";
+                    lang = "jp";
                     break;
                 default:
-                    str = DefaultLang;
+                    lang = DefaultLang;
                     break;
             }
-            LanguageChanged(str);
-            PlayerPrefs.SetString(LangTag, str);
-            return str;
+            LanguageChanged(lang);
+            PlayerPrefs.SetString(LangTag, lang);
+            return lang;
         }
 
         /// <summary>

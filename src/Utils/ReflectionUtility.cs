@@ -19,8 +19,7 @@ namespace Utils
         {
             // Values are read with container as the target, which reflection ignores for static
             // fields; a value not castable to TR throws.
-            var values = container.GetFields().Where(field => Attribute.IsDefined(field, typeof(T))).Select(x => (TR)x.GetValue(container)).ToList();
-            return values;
+            return container.GetFields().Where(field => Attribute.IsDefined(field, typeof(T))).Select(x => (TR)x.GetValue(container)).ToList();
         }
     }
 }
