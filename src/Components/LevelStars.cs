@@ -27,19 +27,19 @@ namespace Components
 
         public int GetStarCount()
         {
-            var c = PlayerPrefs.GetInt("TreesForLevel", 0);
+            var treeCount = PlayerPrefs.GetInt("TreesForLevel", 0);
 
-            if (c >= _firstStar && c < _secondStar)
+            if (treeCount >= _firstStar && treeCount < _secondStar)
             {
                 return 1;
             }
 
-            if (c >=_secondStar && c<_thirdStar)
+            if (treeCount >=_secondStar && treeCount<_thirdStar)
             {
                 return 2;
             }
 
-            if (c>=_thirdStar)
+            if (treeCount>=_thirdStar)
             {
                 return 3;
             }

@@ -148,15 +148,15 @@ namespace Components
                 // Choose returns a zero-based weight index, so adding 1 turns it into a difficulty
                 // key. Every difficulty from 1 up to the number of weights therefore needs at
                 // least one prefab here, or the lookup throws.
-                var index = Mathf.RoundToInt(Choose(_propabilities[propIndex].weights)) + 1;
+                var difficulty = Mathf.RoundToInt(Choose(_propabilities[propIndex].weights)) + 1;
 
-                var count = _sortedPrefabs[index].Count;
+                var count = _sortedPrefabs[difficulty].Count;
 
-                var gameObject = Create(_sortedPrefabs[index][Random.Range(0, count)]);
+                var piece = Create(_sortedPrefabs[difficulty][Random.Range(0, count)]);
                 
-                if (gameObject != null)
+                if (piece != null)
                 {
-                    gameObject.transform.parent = _root;
+                    piece.transform.parent = _root;
 
                     _generatedBlocks++;
                 }
@@ -247,8 +247,7 @@ namespace Components
         /// </summary>
         private int GetDistance()
         {
-            var result = Mathf.RoundToInt(Mathf.Clamp((Target.position.x - _startFrom.position.x) / 50, 0f, float.MaxValue));
-            return result;
+            return Mathf.RoundToInt(Mathf.Clamp((Target.position.x - _startFrom.position.x) / 50, 0f, float.MaxValue));
         }
 
         /// <summary>
@@ -329,9 +328,9 @@ namespace Components
             // Takes the spawn point with the greatest x that is still strictly left of the target.
             // If none qualifies, the scene object named MainSpawn is used, so it must exist at
             // that point.
-            var transform = _spawnPoints.Select(s => s.Value).Where(s => s.position.x < Target.position.x).OrderByDescending(s => s.position.x).ToList().FirstOrDefault();
-            Debug.Log(transform);
-            return transform != null ? transform.position : GameObject.Find("MainSpawn").transform.position;
+            var closestSpawnPoint = _spawnPoints.Select(s => s.Value).Where(s => s.position.x < Target.position.x).OrderByDescending(s => s.position.x).ToList().FirstOrDefault();
+            Debug.Log(closestSpawnPoint);
+            return closestSpawnPoint != null ? closestSpawnPoint.position : GameObject.Find("MainSpawn").transform.position;
         }
 
         /// <summary>

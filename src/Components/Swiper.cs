@@ -28,7 +28,7 @@ namespace Components
 
         private bool _tap;
 
-        private bool _swipeLift;
+        private bool _swipeLeft;
 
         private bool _swipeRight;
 
@@ -52,9 +52,9 @@ namespace Components
             get { return _tap; }
         }
 
-        public bool SwipeLift
+        public bool SwipeLeft
         {
-            get { return _swipeLift; }
+            get { return _swipeLeft; }
         }
 
         public bool SwipeRight
@@ -87,7 +87,7 @@ namespace Components
         {
             // The flags are per frame: every call clears them, so readers see them true only in
             // the Update that detected the swipe.
-            _tap = _swipeLift = _swipeRight = _swipeUp = _swipeDown = false;
+            _tap = _swipeLeft = _swipeRight = _swipeUp = _swipeDown = false;
 
             #region Standalone Inputs
 
@@ -171,7 +171,7 @@ namespace Components
 
                     if (_swipeDelta.x < 0)
                     {
-                        _swipeLift = true;
+                        _swipeLeft = true;
 
                         Swiped(SwipeEventType.Left);
                     }
@@ -213,7 +213,7 @@ namespace Components
         /// </summary>
         private SwipeEventType GetSwipeDirection()
         {
-            if (_swipeLift)
+            if (_swipeLeft)
             {
                 return SwipeEventType.Left;
             }

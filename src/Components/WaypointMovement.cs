@@ -40,8 +40,8 @@ namespace Components
             {
                 return;
             }
-            var target = _waypoints[_currentWaypointIndex].position;
-            var direction = target - _target.transform.position;
+            var waypointPosition = _waypoints[_currentWaypointIndex].position;
+            var direction = waypointPosition - _target.transform.position;
 
             if (direction.magnitude < 0.5f)
             {

@@ -47,8 +47,7 @@ namespace Components.Analitycs
         private Dictionary<string, int> GatherEventsValues(List<string> ids)
         {
             // ToDictionary throws if two constants share the same string value.
-            var result = ids.ToDictionary(k => k, v => _storageProvider.Fetch(v, 0));
-            return result;
+            return ids.ToDictionary(k => k, v => _storageProvider.Fetch(v, 0));
         }
     }
 }

@@ -23,15 +23,15 @@ namespace Components.Analitycs
 			return PlayerPrefs.GetFloat (id, defaultValue);
 		}
 			
-		public void Store(string id, int t){
-			PlayerPrefs.SetInt (id, t);
+		public void Store(string id, int value){
+			PlayerPrefs.SetInt (id, value);
 		}
 
-		public void Store(string id, string t){
-			PlayerPrefs.SetString (id, t);
+		public void Store(string id, string value){
+			PlayerPrefs.SetString (id, value);
 		}
-		public void Store(string id, float t){
-			PlayerPrefs.SetFloat (id, t);
+		public void Store(string id, float value){
+			PlayerPrefs.SetFloat (id, value);
 		}
 
 		/// <summary>

@@ -51,8 +51,7 @@ namespace Components.Generators
 			Transform left = anchor.FindChild("Left");
 			Transform right = anchor.FindChild("Right");
             Anchor = new Anchor(left, right);
-			Transform spawnPoint = transform.FindChild("SpawnPoint");
-			_spawnPoint = spawnPoint;
+			_spawnPoint = transform.FindChild("SpawnPoint");
             _prefabFactory = FindObjectOfType<PrefabFactory>();
             StartCoroutine(DeleteIfBehindCamera(5.0f));
         }

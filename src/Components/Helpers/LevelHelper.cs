@@ -48,8 +48,8 @@ namespace Components.Helpers
         private T LoadFromTextAsset<T>(string assetName)
         {
             // Loads an XML text asset from a Resources folder by name and deserializes it into T.
-            TextAsset levels = Resources.Load<TextAsset>(assetName);
-            return XmlUtillity.FromTextAsset<T>(levels);
+            TextAsset textAsset = Resources.Load<TextAsset>(assetName);
+            return XmlUtillity.FromTextAsset<T>(textAsset);
         }
 
 

@@ -27,16 +27,16 @@ namespace Components.Integrations
         public static void IncrementRate()
         {
             
-            int currentScore = PlayerPrefs.GetInt(RateCounterKey, 0);
-            currentScore++;
-            Debug.Log(currentScore);
+            int rate = PlayerPrefs.GetInt(RateCounterKey, 0);
+            rate++;
+            Debug.Log(rate);
 
-            if (currentScore == MaxFoundation)
+            if (rate == MaxFoundation)
             {
-                currentScore = 0;
+                rate = 0;
             }
 
-            PlayerPrefs.SetInt(RateCounterKey, currentScore);
+            PlayerPrefs.SetInt(RateCounterKey, rate);
         }
 
         public static ShowType ResolveTypeOfAd()

@@ -53,38 +53,38 @@ namespace Components.Integrations
 
         private void InitHelpers()
         {
-            var g = Instantiate(_achievementsPrefab, Vector3.zero, Quaternion.identity);
-            if (g != null)
+            var achievementsObject = Instantiate(_achievementsPrefab, Vector3.zero, Quaternion.identity);
+            if (achievementsObject != null)
             {
-                _achievementHelper = g.GetComponent<AchievementHelper>();
+                _achievementHelper = achievementsObject.GetComponent<AchievementHelper>();
                 if (_achievementHelper == null)
                 {
-                    _achievementHelper = g.AddComponent<AchievementHelper>();
+                    _achievementHelper = achievementsObject.AddComponent<AchievementHelper>();
                 }
             }
 
-            var m = Instantiate(_leaderboardsPrefab, Vector3.zero, Quaternion.identity);
-            if (m != null)
+            var leaderboardsObject = Instantiate(_leaderboardsPrefab, Vector3.zero, Quaternion.identity);
+            if (leaderboardsObject != null)
             {
-                _leaderboardHelper = m.GetComponent<LeaderboardHelper>();
+                _leaderboardHelper = leaderboardsObject.GetComponent<LeaderboardHelper>();
                 if (_leaderboardHelper==null)
                 {
-                    _leaderboardHelper = m.AddComponent<LeaderboardHelper>();
+                    _leaderboardHelper = leaderboardsObject.AddComponent<LeaderboardHelper>();
                 }
             }
         }
 
-        private void OnApplicationPause(bool t)
+        private void OnApplicationPause(bool paused)
         {
-            if (t)
+            if (paused)
             {
-                StartCoroutine(YieldingWork());
+                StartCoroutine(SaveToCloudUntilDone());
             }
         }
 
         private bool _savedToCloud;
 
-        private IEnumerator YieldingWork()
+        private IEnumerator SaveToCloudUntilDone()
         {
             _savedToCloud = false;
             while (!_savedToCloud)
@@ -222,11 +222,11 @@ namespace Components.Integrations
 
         public byte[] GetSaveInfo()
         {
-            SaveInfo oInfo = SaveInfo.GatherInfo();
+            SaveInfo info = SaveInfo.GatherInfo();
 
-            Debug.Log(oInfo.ToString());
+            Debug.Log(info.ToString());
 
-            return SaveInfo.Serialize(oInfo);
+            return SaveInfo.Serialize(info);
         }
 
         public void ApplySave(byte[] data)
