@@ -32,7 +32,7 @@ namespace Assets.Scripts.Components
 
         public bool Pressed
         {
-            get { return _pressed2; }
+            get { return _isHeld; }
         }
 
         public float LongClickTime
@@ -47,14 +47,14 @@ namespace Assets.Scripts.Components
         /// Stays true for the whole press, unlike _pressed, which the long-click branch clears, so
         /// Pressed still reports a held button after a long click.
         /// </summary>
-        private bool _pressed2;
+        private bool _isHeld;
 
         public void OnPointerUp(PointerEventData eventData)
         {
             _longClickTimer = 0;
             OnClickLongUp();
             _pressed = false;
-            _pressed2 = false;
+            _isHeld = false;
             OnClickUp();
         }
 
@@ -62,7 +62,7 @@ namespace Assets.Scripts.Components
         {
             OnClickDown();
             _pressed = true;
-            _pressed2 = true;
+            _isHeld = true;
         }
 
         private void Update()

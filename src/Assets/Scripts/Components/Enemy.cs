@@ -25,7 +25,7 @@ namespace Assets.Scripts.Components {
         private float _timer;
         private bool IsOnCollision;
         private bool _isTime;
-        private GameObject _gameObject;
+        private GameObject _playerObject;
 
         private Actor _actor;
         private Animator _animator;
@@ -52,7 +52,7 @@ namespace Assets.Scripts.Components {
             if (IsDead) { return; }
             if (other.transform.CompareTag("Player")) {
                 IsOnCollision = true;
-                _gameObject = other.gameObject;
+                _playerObject = other.gameObject;
             }
         }
 
@@ -60,12 +60,12 @@ namespace Assets.Scripts.Components {
             // An exit while collisions are off or the enemy is dead drops the stored player but
             // leaves the contact flag and timer as they are.
             if (!_hasCollision || IsDead||other==null) {
-                _gameObject = null;
+                _playerObject = null;
                 return;
             }
             if (other.gameObject.CompareTag("Player")) {
                 IsOnCollision = false;
-                _gameObject = null;
+                _playerObject = null;
                 _timer = 0.0f;
             }
         }
@@ -86,14 +86,14 @@ namespace Assets.Scripts.Components {
                         _isTime = true;
                 }
             }
-            if (IsOnCollision&&_isTime&&_gameObject!=null&& _isActive)
+            if (IsOnCollision&&_isTime&&_playerObject!=null&& _isActive)
             {
                 if (IsRight())
                 {
                     _actor.Rotate(false);
                 }
 
-                var player  = _gameObject.GetComponent<Player>();
+                var player  = _playerObject.GetComponent<Player>();
                 if (!player.IsDead)
                 {
                     _animator.SetTrigger("Kill");

@@ -66,8 +66,7 @@ namespace Assets.Scripts.Components {
 
         private void Prepare() {
             GameObject uiRoot = GameObject.FindGameObjectWithTag("UIRoot");
-            RectTransform hintContainer = uiRoot.transform.FindChild("HintContainer").GetComponent<RectTransform>();
-            _hintContainer = hintContainer;
+            _hintContainer = uiRoot.transform.FindChild("HintContainer").GetComponent<RectTransform>();
             _hintInstanse = Instantiate(_hintPrefab, _hintContainer);
             // A zero anchored position puts the hint on the container's anchor point.
             _hintInstanse.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;

@@ -1,7 +1,7 @@
 /*
  * Holds jump settings for an Actor and its rigidbody. On each Update it clears isJumping once the
  * predicted height plus the current y reaches the target height. It also sets a new target and
- * zeroes vertical velocity when the actor is grounded and j is nonzero.
+ * zeroes vertical velocity when the actor is grounded and _jumpsLeft is nonzero.
  */
 using UnityEngine;
 
@@ -19,7 +19,7 @@ namespace Assets.Scripts.Components
         private float _jumpCount;
 
         private float _targetHeight;
-        private int j;
+        private int _jumpsLeft;
         private readonly Actor _actor;
         private Rigidbody2D _rigidbody;
         private bool isJumping;
@@ -102,7 +102,7 @@ namespace Assets.Scripts.Components
                 isJumping = false;
             }
             
-            if (_actor.IsGrounded && j != 0)
+            if (_actor.IsGrounded && _jumpsLeft != 0)
             {
                 isJumping = true;
                 // For example, with y at 1 and JumpHeight 3 the target becomes 4.
@@ -110,7 +110,7 @@ namespace Assets.Scripts.Components
                 // Keeps the horizontal velocity and drops the vertical part before Jump is called.
                 _rigidbody.velocity = _rigidbody.velocity.x * Vector2.right;
                 Jump();
-                j--;
+                _jumpsLeft--;
 
             }
         }

@@ -245,11 +245,11 @@ namespace Assets.Scripts.Components
 		    {
 			    // Arcade mode expects a MainSpawn object. If the scene has none, one is created at
 			    // the hero's starting position.
-			    var controller = GameObject.Find("MainSpawn");
-			    if (controller == null)
+			    var mainSpawn = GameObject.Find("MainSpawn");
+			    if (mainSpawn == null)
 			    {
-				    controller = new GameObject("MainSpawn");
-				    controller.transform.position = transform.position;
+				    mainSpawn = new GameObject("MainSpawn");
+				    mainSpawn.transform.position = transform.position;
 			    }
 		    }
 		}
@@ -529,7 +529,7 @@ namespace Assets.Scripts.Components
 
 			if (collider.CompareTag("Tree"))
 			{
-				var obj = collider.GetComponent<Tree>();
+				var tree = collider.GetComponent<Tree>();
 				GetComponent<AudioController>().HitTree();
 
 				Destroy(collider.gameObject, 1);
@@ -557,9 +557,9 @@ namespace Assets.Scripts.Components
 
 			if (collider.CompareTag("Tree"))
 			{
-				var obj = collider.GetComponent<Tree>();
+				var tree = collider.GetComponent<Tree>();
 				GetComponent<AudioController>().HitTree();
-				obj.Cut();
+				tree.Cut();
 
 				Destroy(collider.gameObject, 5);
 			}
@@ -586,9 +586,9 @@ namespace Assets.Scripts.Components
 
 			if (collider.CompareTag("Tree"))
 			{
-				var obj = collider.GetComponent<Tree>();
+				var tree = collider.GetComponent<Tree>();
 				GetComponent<AudioController>().HitTree();
-				obj.Cut();
+				tree.Cut();
 
 				Destroy(collider.gameObject, 5);
 			}
@@ -617,9 +617,9 @@ namespace Assets.Scripts.Components
 			{
 				OnHit.Invoke(this);
                 _camera.GetComponent<CameraShake>().ShakeCamera();
-                var obj = collider.GetComponent<Tree>();
+                var tree = collider.GetComponent<Tree>();
 				_audioController.HitTree();
-				obj.Cut();
+				tree.Cut();
 
 				Destroy(collider.gameObject, 5);
 
@@ -648,13 +648,13 @@ namespace Assets.Scripts.Components
 
 				// The effect is parented to the hero, so it follows the hero during its 0.3 s
 				// life.
-				var explision = Instantiate(explosion, transform);
-			    explision.SetActive(true);
+				var explosionInstance = Instantiate(explosion, transform);
+			    explosionInstance.SetActive(true);
 
-		        var obj = collider.gameObject.GetComponent<EnemyBounce>();
-				obj.ExplosionStart();
+		        var enemyBounce = collider.gameObject.GetComponent<EnemyBounce>();
+				enemyBounce.ExplosionStart();
 
-				Destroy(explision, 0.3f);
+				Destroy(explosionInstance, 0.3f);
 
 		        int skunks = PlayerPrefs.GetInt("SkunksForLevel", 0);
 		        skunks++;
@@ -667,7 +667,7 @@ namespace Assets.Scripts.Components
 		    {
                 OnHit.Invoke(this);
                 _camera.GetComponent<CameraShake>().ShakeCamera();
-                var obj = collider.GetComponent<TreeHeart>();
+                var treeHeart = collider.GetComponent<TreeHeart>();
 		        GetComponent<AudioController>().HitTree();
 		        Destroy(collider.gameObject, 5);
 		    }
@@ -675,18 +675,18 @@ namespace Assets.Scripts.Components
 		    if (collider.CompareTag("Destroyable"))
 		    {
                 _camera.GetComponent<CameraShake>().ShakeCamera();
-                var obj = collider.GetComponent<Assets.Scripts.Components.DestroyableItems.DestroyableItem>();
+                var destroyableItem = collider.GetComponent<Assets.Scripts.Components.DestroyableItems.DestroyableItem>();
                 GetComponent<AudioController>().HitTree();
-		        obj.Cut();
+		        destroyableItem.Cut();
 		        Destroy(collider.gameObject, 5);
             }
 
 		    if (collider.CompareTag("DestroyablePart"))
 		    {
                 _camera.GetComponent<CameraShake>().ShakeCamera();
-                var obj = collider.GetComponent<Assets.Scripts.Components.DestroyableItems.DestroyablePart>();
+                var destroyablePart = collider.GetComponent<Assets.Scripts.Components.DestroyableItems.DestroyablePart>();
                 GetComponent<AudioController>().HitTree();
-		        obj.Cut();
+		        destroyablePart.Cut();
 		        Destroy(collider.gameObject, 5);
             }
 
@@ -694,9 +694,9 @@ namespace Assets.Scripts.Components
 		    if (collider.CompareTag("Bridge"))
 		    {
                 _camera.GetComponent<CameraShake>().ShakeCamera();
-                var obj = collider.GetComponent<Assets.Scripts.Components.InteractiveItems.Bridge>();
+                var bridge = collider.GetComponent<Assets.Scripts.Components.InteractiveItems.Bridge>();
 		        GetComponent<AudioController>().HitTree();
-		        obj.Cut();
+		        bridge.Cut();
 		    }
 	    }
 		

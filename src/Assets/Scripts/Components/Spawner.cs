@@ -181,9 +181,9 @@ namespace Assets.Scripts.Components
             var camera = GetCamera();
            
             var xMin = camera.rect.xMin;
-            var yMax = camera.rect.yMax / 2.0f;
+            var yMiddle = camera.rect.yMax / 2.0f;
 
-            var leftPoint = camera.ViewportToWorldPoint(new Vector3(xMin, yMax));
+            var leftPoint = camera.ViewportToWorldPoint(new Vector3(xMin, yMiddle));
             leftPoint.x += offsetLeft.x;
             leftPoint.y += offsetLeft.y;
             leftPoint.z = 0;
@@ -192,7 +192,7 @@ namespace Assets.Scripts.Components
 
             var xMax = camera.rect.xMax;
 
-            var rightPoint = camera.ViewportToWorldPoint(new Vector3(xMax, yMax));
+            var rightPoint = camera.ViewportToWorldPoint(new Vector3(xMax, yMiddle));
             rightPoint.x += offsetRigth.x;
             rightPoint.y += offsetRigth.y;
             rightPoint.z = 0;
@@ -208,23 +208,23 @@ namespace Assets.Scripts.Components
 
         private void InitializePool()
         {
-            foreach (var item in prefabs)
+            foreach (var prefab in prefabs)
             {
                 for (int i = 0; i < _maxInstances; i++)
                 {
                     // Each copy goes under _root and is deactivated at once. Its OnDelete is wired
                     // to ReleaseFromScene, so every prefab must carry an Enemy.
-                    var o = Instantiate(item, _root);
+                    var instance = Instantiate(prefab, _root);
 
-                    if (o != null)
+                    if (instance != null)
                     {
-                        o.SetActive(false);
+                        instance.SetActive(false);
 
-                        var component = o.GetComponent<Enemy>();
+                        var enemy = instance.GetComponent<Enemy>();
 
-                        component.OnDelete += ReleaseFromScene;
+                        enemy.OnDelete += ReleaseFromScene;
                         
-                        var result = _pool.Add(item.name, component);
+                        var result = _pool.Add(prefab.name, enemy);
                         
                         if (!result)
                         {
@@ -239,26 +239,26 @@ namespace Assets.Scripts.Components
             // A random prefab name picks the pool key; prefabs sharing a name share one key.
             var key = prefabs[Random.Range(0, prefabs.Count)].name;
             
-            var temp = _pool.Get(key);
+            var enemy = _pool.Get(key);
 
-            temp.transform.position = point.position;
-            temp.AllowDestroy = true;
-            temp.DestroyOffset = new Vector2(10,0);
+            enemy.transform.position = point.position;
+            enemy.AllowDestroy = true;
+            enemy.DestroyOffset = new Vector2(10,0);
             
             // A right-side enemy is turned 180 degrees about Y with its speed negated and watches
             // its left side; a left-side enemy only watches its right side.
             if (isRotate)
             {
-                temp.transform.rotation = Quaternion.Euler(0, -180f, 0);
-                temp.Speed = -temp.Speed;
-                temp.CheckLeftSide = true;
+                enemy.transform.rotation = Quaternion.Euler(0, -180f, 0);
+                enemy.Speed = -enemy.Speed;
+                enemy.CheckLeftSide = true;
             }
             else
             {
-                temp.CheckRightSide = true;
+                enemy.CheckRightSide = true;
             }
 
-            temp.gameObject.SetActive(true);
+            enemy.gameObject.SetActive(true);
 
             counter++;
             
@@ -267,13 +267,13 @@ namespace Assets.Scripts.Components
             action();
         }
 
-        private void ReleaseFromScene(GameObject component)
+        private void ReleaseFromScene(GameObject enemyObject)
         {
             // Reverses Spawn: identity rotation, positive speed, flags cleared, then deactivation
             // and one fewer in counter.
-            component.transform.rotation = Quaternion.identity;
+            enemyObject.transform.rotation = Quaternion.identity;
 
-            var enemy = component.GetComponent<Enemy>();
+            var enemy = enemyObject.GetComponent<Enemy>();
 
             if (enemy.Speed < 0)
             {
@@ -283,7 +283,7 @@ namespace Assets.Scripts.Components
             enemy.AllowDestroy = false;
             enemy.CheckLeftSide = false;
             enemy.CheckRightSide = false;
-            component.SetActive(false);
+            enemyObject.SetActive(false);
 
             counter--;
         }

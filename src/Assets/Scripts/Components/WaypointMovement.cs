@@ -42,8 +42,7 @@ namespace Assets.Scripts.Components {
             }
             Vector3 destination = _waypoints[_current % _waypoints.Length].position;
             destination.y = transform.position.y;
-            Vector3 direction = destination - transform.position;
-            return direction;
+            return destination - transform.position;
         }
 
 		private void Patrol() {

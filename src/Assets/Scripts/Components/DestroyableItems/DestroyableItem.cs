@@ -9,7 +9,7 @@ using Random = UnityEngine.Random;
 namespace Assets.Scripts.Components.DestroyableItems {
     public class DestroyableItem : MonoBehaviour
     {
-        private SpriteRenderer _destroyableItem;
+        private SpriteRenderer _spriteRenderer;
         private BoxCollider2D _collider;
         private ParticleSystem _chips;
 
@@ -22,22 +22,22 @@ namespace Assets.Scripts.Components.DestroyableItems {
             {
                 _chips = transform.FindChild("Chip Particles").GetComponent<ParticleSystem>();
             }
-            _destroyableItem = GetComponent<SpriteRenderer>();
+            _spriteRenderer = GetComponent<SpriteRenderer>();
             _collider = GetComponent<BoxCollider2D>();
         }
 
         public void Cut()
         {
             if (_chips) { _chips.gameObject.SetActive(true); }
-            _destroyableItem.enabled = false;
+            _spriteRenderer.enabled = false;
             _collider.enabled = false;
 
-            foreach (GameObject partLeft in parts)
+            foreach (GameObject part in parts)
             {
-                partLeft.SetActive(true);
+                part.SetActive(true);
                 // Integer Random.Range excludes its maximum, so each piece lasts 5 to 9 whole
                 // seconds.
-                Destroy(partLeft, Random.Range(5, 10));
+                Destroy(part, Random.Range(5, 10));
             }
         }
     }

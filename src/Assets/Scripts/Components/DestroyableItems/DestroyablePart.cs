@@ -11,7 +11,7 @@ namespace Assets.Scripts.Components.DestroyableItems {
     {
         private SpriteRenderer _tree1;
         private SpriteRenderer _tree2;
-        private SpriteRenderer _destroyableItem;
+        private SpriteRenderer _spriteRenderer;
         private BoxCollider2D _collider;
         private ParticleSystem _chips;
 
@@ -22,13 +22,13 @@ namespace Assets.Scripts.Components.DestroyableItems {
         /// </summary>
         private void Awake()
         {
-            _destroyableItem = GetComponent<SpriteRenderer>();
+            _spriteRenderer = GetComponent<SpriteRenderer>();
             _collider = GetComponent<BoxCollider2D>();
         }
 
         public void Cut()
         {
-            _destroyableItem.enabled = false;
+            _spriteRenderer.enabled = false;
             _collider.enabled = false;
         }
     }

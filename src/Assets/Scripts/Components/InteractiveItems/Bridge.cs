@@ -12,18 +12,18 @@ namespace Assets.Scripts.Components.InteractiveItems
     {
         private SpriteRenderer _bridge;
         private BoxCollider2D _collider;
-        private GameObject _chips;
+        private GameObject _horizontalBridge;
 
         private void Awake()
         {
-            _chips = transform.FindChild("Bridge horizontal").gameObject;
+            _horizontalBridge = transform.FindChild("Bridge horizontal").gameObject;
             _bridge = GetComponent<SpriteRenderer>();
             _collider = GetComponent<BoxCollider2D>();
         }
 
         public void Cut()
         {
-            _chips.SetActive(true);
+            _horizontalBridge.SetActive(true);
             _bridge.enabled = false;
             _collider.enabled = false;
         }
