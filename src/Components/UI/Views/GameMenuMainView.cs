@@ -179,7 +179,7 @@ namespace Components.UI.Views
             }
             ShowLoadingScreen();
             // Build index 1 is the scene loaded as the map.
-            StartCoroutine(_loader.LoadAsync(1));
+            StartCoroutine(_loader.LoadAsync(SceneIndex.MAIN_GAME_UI));
         }
 
         public void LoadNextLevel()
@@ -264,24 +264,24 @@ namespace Components.UI.Views
         /// and keep the action. A None result switches nothing and runs the action at once. The ad
         /// rate is incremented in every case.
         /// </summary>
-        private void ShowAdReload(Action obj)
+        private void ShowAdReload(Action callback)
         {
             var showType = AdvertisementHelper.ResolveTypeOfAd();
             if (showType.Equals(AdvertisementHelper.ShowType.None))
             {
-                obj.Invoke();
+                callback.Invoke();
             }
             else if (showType.Equals(AdvertisementHelper.ShowType.Ad))
             {
                 MainViewSwitcher.SwitchTo(Ads);
-                CallbackReload = obj;
+                CallbackReload = callback;
                 CurrencyGroup.IsActive.Value = false;
                 Options.IsActive.Value = false;
             }
             else if (showType.Equals(AdvertisementHelper.ShowType.Offer))
             {
                 MainViewSwitcher.SwitchTo("AddOffer");
-                CallbackReload = obj;
+                CallbackReload = callback;
                 CurrencyGroup.IsActive.Value = false;
                 Options.IsActive.Value = false;
                 // activate dialog window for action

@@ -49,10 +49,10 @@ namespace Components.UI.Views
         public static string XmlToString<T>(T t)
         {
             XmlSerializer serializer = new XmlSerializer(typeof(T));
-            using (StringWriter sr = new StringWriter())
+            using (StringWriter writer = new StringWriter())
             {
-                serializer.Serialize(sr, t);
-                return sr.ToString();
+                serializer.Serialize(writer, t);
+                return writer.ToString();
             }
         }
 

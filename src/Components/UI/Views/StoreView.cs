@@ -45,10 +45,10 @@ namespace Components.UI.Views
 
             var storeItemsData = Resources.Load<TextAsset>("Heroes");
             var data = storeItemsData.FromTextAsset<ArrayOfHeroes>();
-            var tran = PlayerPrefs.GetString("heroes_purchases", string.Empty);
-            if (!string.IsNullOrEmpty(tran))
+            var purchaseHistoryXml = PlayerPrefs.GetString("heroes_purchases", string.Empty);
+            if (!string.IsNullOrEmpty(purchaseHistoryXml))
             {
-                _purchaseStory = tran.ReadXmlFromString<PurchaseStory>();
+                _purchaseStory = purchaseHistoryXml.ReadXmlFromString<PurchaseStory>();
             }
 
             foreach (var hero in data.Heroes)
@@ -57,10 +57,10 @@ namespace Components.UI.Views
 
                 if (_purchaseStory != null)
                 {
-                    var item = _purchaseStory.PurchasedItemIds.Find(s => s.Equals(hero.Id));
+                    var purchasedId = _purchaseStory.PurchasedItemIds.Find(s => s.Equals(hero.Id));
                     // A purchased Id always unlocks the hero; otherwise any State other than
                     // "Unlocked" counts as locked.
-                    locked = String.IsNullOrEmpty(item) ? !hero.State.Equals("Unlocked") : false;
+                    locked = String.IsNullOrEmpty(purchasedId) ? !hero.State.Equals("Unlocked") : false;
                 }
                 else
                 {

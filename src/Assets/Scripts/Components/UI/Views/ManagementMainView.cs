@@ -206,9 +206,7 @@ namespace Assets.Scripts.Components.UI.Views
             string loadedInfo = PlayerPrefs.GetString("levels", String.Empty);
             if (String.IsNullOrEmpty(loadedInfo))
                 return null;
-            var data = (global::Utils.XmlUtillity.ReadXmlFromString<ArrayOfLocations>(loadedInfo));
-
-            return data;
+            return global::Utils.XmlUtillity.ReadXmlFromString<ArrayOfLocations>(loadedInfo);
         }
 
         /// <summary>
@@ -260,14 +258,14 @@ namespace Assets.Scripts.Components.UI.Views
             var stateInfo = PlayerPrefs.GetString("levels", String.Empty);
             if (String.IsNullOrEmpty(stateInfo) && savedData != null)
             {
-                var textAsset = global::Utils.XmlUtillity.ToXmlString(savedData);
-                PlayerPrefs.SetString("levels", textAsset);
+                var xmlLocations = global::Utils.XmlUtillity.ToXmlString(savedData);
+                PlayerPrefs.SetString("levels", xmlLocations);
             }
 
             // Sets run on across locations without restarting: with 10 levels in the first
             // location and 6 in the second, Set_0 takes the first eight, and Set_1 takes the last
             // two plus all six of the second.
-            int setCount = 8;
+            int levelsPerSet = 8;
             int index = 0;
             int counter = 0;
             for (int i = 0; i < savedData.Locations.Length; i++)
@@ -278,7 +276,7 @@ namespace Assets.Scripts.Components.UI.Views
                         Levels.Add("Set_" + index, new List<Level>());
                     Levels["Set_" + index].Add(savedData.Locations[i].Levels[j]);
                     counter++;
-                    if (counter == setCount)
+                    if (counter == levelsPerSet)
                     {
                         counter = 0;
                         index++;
@@ -612,9 +610,9 @@ namespace Assets.Scripts.Components.UI.Views
         /// </summary>
         void GetManager()
         {
-            Product adsFreeProduct = _iapManager.StoreController.products.WithID("lw_offer_one");
-            Product adsFreeProduct1 = _iapManager.StoreController.products.WithID("lw_offer_two");
-            Product adsFreeProduct2 = _iapManager.StoreController.products.WithID("lw_offer_three");
+            Product product0 = _iapManager.StoreController.products.WithID("lw_offer_one");
+            Product product1 = _iapManager.StoreController.products.WithID("lw_offer_two");
+            Product product2 = _iapManager.StoreController.products.WithID("lw_offer_three");
              
             Product adsFreeProductIdle = _iapManager.StoreController.products.WithID("no_ads");
             if (adsFreeProductIdle != null && adsFreeProductIdle.hasReceipt)
@@ -624,18 +622,18 @@ namespace Assets.Scripts.Components.UI.Views
             else
                 PlayerPrefs.SetInt("AdsFree", -1);
            
-            Debug.Log(adsFreeProduct.metadata.isoCurrencyCode);
-            Debug.Log(adsFreeProduct.metadata.localizedDescription);
-            Debug.Log(adsFreeProduct.metadata.localizedPrice);
-            Debug.Log(adsFreeProduct.metadata.localizedPriceString);
-            Debug.Log(adsFreeProduct.metadata.localizedTitle);
+            Debug.Log(product0.metadata.isoCurrencyCode);
+            Debug.Log(product0.metadata.localizedDescription);
+            Debug.Log(product0.metadata.localizedPrice);
+            Debug.Log(product0.metadata.localizedPriceString);
+            Debug.Log(product0.metadata.localizedTitle);
             
-            ItemPurchaseLabel0.Text.Value = 700.ToString();
-            ItemPurchaseLabel1.Text.Value = 1500.ToString();
-            ItemPurchaseLabel2.Text.Value = 5000.ToString();
-            ItemPurchase0.Text.Value = adsFreeProduct.metadata.localizedPrice+ " "+ adsFreeProduct.metadata.isoCurrencyCode;
-            ItemPurchase1.Text.Value = adsFreeProduct1.metadata.localizedPrice+ " "+ adsFreeProduct1.metadata.isoCurrencyCode;
-            ItemPurchase2.Text.Value = adsFreeProduct2.metadata.localizedPrice+ " "+ adsFreeProduct2.metadata.isoCurrencyCode;
+            ItemPurchaseLabel0.Text.Value = IAPManager.OfferN1Value.ToString();
+            ItemPurchaseLabel1.Text.Value = IAPManager.OfferN2Value.ToString();
+            ItemPurchaseLabel2.Text.Value = IAPManager.OfferN3Value.ToString();
+            ItemPurchase0.Text.Value = product0.metadata.localizedPrice+ " "+ product0.metadata.isoCurrencyCode;
+            ItemPurchase1.Text.Value = product1.metadata.localizedPrice+ " "+ product1.metadata.isoCurrencyCode;
+            ItemPurchase2.Text.Value = product2.metadata.localizedPrice+ " "+ product2.metadata.isoCurrencyCode;
         }
     }
 }
