@@ -287,11 +287,11 @@ namespace Components.UI.Views
 						// The new player keeps the old object's name and stays inactive while
 						// arcade mode is enabled and the camera is moved; it is activated
 						// afterwards.
-						var playerPrefab = Instantiate(prefabFactory.PlayerPrefab, mainSpawn.transform.position,
+						var newPlayer = Instantiate(prefabFactory.PlayerPrefab, mainSpawn.transform.position,
 								Quaternion.identity);
-						playerPrefab.name = playerName;
-						playerPrefab.SetActive(false);
-						var playerController = playerPrefab.GetComponent<Assets.Scripts.Components.Player>();
+						newPlayer.name = playerName;
+						newPlayer.SetActive(false);
+						var playerController = newPlayer.GetComponent<Assets.Scripts.Components.Player>();
 						playerController.EnableArcadeMode();
 
 						// The camera jumps to the spawn point but keeps its own depth: a spawn at
@@ -302,7 +302,7 @@ namespace Components.UI.Views
 						camera.Target = playerController.transform;
 						prefabFactory.Target = playerController.transform;
 
-						playerPrefab.SetActive(true);
+						newPlayer.SetActive(true);
 						// Game time stays frozen behind the loading screen until the real-time
 						// delay sets timeScale back to 1 after 0.5 s.
 						Time.timeScale = 0;
@@ -360,7 +360,7 @@ namespace Components.UI.Views
 										this.ArcadeBestScore.IsActive.Value = false;
 										this.ArcadeScore.IsActive.Value = false;
 								},
-								() => { SceneManager.LoadScene(1); }, 1f));
+								() => { SceneManager.LoadScene(SceneIndex.MAIN_GAME_UI); }, 1f));
 				}
 
 				/// <summary>
@@ -566,14 +566,14 @@ namespace Components.UI.Views
 						this.SetScreen(LoadingScreen);
 
 						var player = FindObjectOfType<Assets.Scripts.Components.Player>();
-						var prefactory = FindObjectOfType<PrefabFactory>();
+						var prefabFactory = FindObjectOfType<PrefabFactory>();
 						var playerName = player.name;
 
 						Vector3 respawnPosition;
 
 						if (reviveType == ReviveType.Money || reviveType == ReviveType.Ad)
 						{
-								respawnPosition = prefactory.FindClosestLeftPointToPlayer();
+								respawnPosition = prefabFactory.FindClosestLeftPointToPlayer();
 						}
 						else
 						{
@@ -584,19 +584,19 @@ namespace Components.UI.Views
 						camera.Target = null;
 						Destroy(player.gameObject);
 
-						var playerPrefab =
-								Instantiate(prefactory.PlayerPrefab, respawnPosition, Quaternion.identity);
-						playerPrefab.name = playerName;
-						playerPrefab.SetActive(false);
-						var playerController = playerPrefab.GetComponent<Assets.Scripts.Components.Player>();
+						var newPlayer =
+								Instantiate(prefabFactory.PlayerPrefab, respawnPosition, Quaternion.identity);
+						newPlayer.name = playerName;
+						newPlayer.SetActive(false);
+						var playerController = newPlayer.GetComponent<Assets.Scripts.Components.Player>();
 						playerController.EnableArcadeMode();
 
 						var z = camera.transform.position.z;
 						camera.transform.position = respawnPosition;
 						camera.transform.position += Vector3.forward*z;
 						camera.Target = playerController.transform;
-						prefactory.Target = playerController.transform;
-						playerPrefab.SetActive(true);
+						prefabFactory.Target = playerController.transform;
+						newPlayer.SetActive(true);
 						// Frozen for 0.5 s of loading; the callback runs only after timeScale is
 						// back to 1.
 						Time.timeScale = 0;
@@ -661,11 +661,11 @@ namespace Components.UI.Views
 				private void ShowResults()
 				{
 						string textValue = ArcadeScore.Text.Value;
-						int num;
-						bool isParsed = int.TryParse(textValue, out num);
-						if (isParsed && (ArcadeMode.GetBestScore() < num))
+						int score;
+						bool isParsed = int.TryParse(textValue, out score);
+						if (isParsed && (ArcadeMode.GetBestScore() < score))
 						{
-								ArcadeMode.SaveBestScore(num);
+								ArcadeMode.SaveBestScore(score);
 								this.ArcadeBestScore.Text.Value = ArcadeMode.GetBestScore().ToString();
 						}
 
@@ -999,9 +999,9 @@ namespace Components.UI.Views
 						Debug.Log(starter.metadata.localizedPriceString);
 						Debug.Log(starter.metadata.localizedTitle);
 
-						this.ItemPurchaseLabel0.Text.Value = (700).ToString();
-						this.ItemPurchaseLabel1.Text.Value = (1500).ToString();
-						this.ItemPurchaseLabel2.Text.Value = (5000).ToString();
+						this.ItemPurchaseLabel0.Text.Value = Integrations.IAPManager.OfferN1Value.ToString();
+						this.ItemPurchaseLabel1.Text.Value = Integrations.IAPManager.OfferN2Value.ToString();
+						this.ItemPurchaseLabel2.Text.Value = Integrations.IAPManager.OfferN3Value.ToString();
 
 						ItemPurchase0.Text.Value = starter.metadata.localizedPrice + " " +
 						                          starter.metadata.isoCurrencyCode;

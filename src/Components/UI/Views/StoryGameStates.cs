@@ -44,9 +44,9 @@ public static class StoryMode
 		OnDeliverSet(setname, callback);
 	}
 
-	public static void LevelButtonViewChange(int view, bool b)
+	public static void LevelButtonViewChange(int levelId, bool bought)
 	{
-		OnLevelButtonViewChange(view, b);
+		OnLevelButtonViewChange(levelId, bought);
 	}
 
 	public static void CkickLevelButton(LevelItemView view)

@@ -4,7 +4,7 @@
  * price labels and the ads-free flag. While the view is enabled it listens to StoryMode's static
  * events, so level clicks, deaths and level completions raised elsewhere become screen changes
  * through the StoryModeScreenManager created in Start. Buying or finishing a level updates the
- * LevelItemView list, and GaveGame then saves every level's meta. Most transitions use
+ * LevelItemView list, and SaveGame then saves every level's meta. Most transitions use
  * Coroutines.MakeDelayRealtime, which takes a first action, a second action and a delay, because
  * Time.timeScale is often zero.
  */
@@ -74,10 +74,10 @@ namespace Components.UI.Views
 		/// </summary>
 		private Dictionary<string, List<LevelMeta>> _levelTree;
 		/// <summary>
-		/// Holds one entry per saved meta, in saved order, with that meta's Locked flag. Despite
-		/// the name, true means locked.
+		/// Holds one entry per saved meta, in saved order, with that meta's Locked flag: true means
+		/// locked.
 		/// </summary>
-		private List<bool> _openLevels;
+		private List<bool> _lockedLevels;
 		private StoryModeScreenManager _screenManager;
 		/// <summary>
 		/// Created empty in Initialize and filled elsewhere through LevelViews. The loops here skip
@@ -118,10 +118,10 @@ namespace Components.UI.Views
 			var levelHelper = new LevelHelper();
 			var metas       = levelHelper.LoadSavedLevelMetas();
 			_levelTree = levelHelper.BuildLevelTree(metas);
-			_openLevels = new List<bool>();
+			_lockedLevels = new List<bool>();
 			// Replaces the list created just above. Each entry is one meta's Locked value, and
 			// GetIndexOfNextToPayLevel scans them.
-			_openLevels = metas.Metas.ToList().Select(s => s.Locked).ToList();
+			_lockedLevels = metas.Metas.ToList().Select(s => s.Locked).ToList();
 			_levelViews = new List<LevelItemView>();
 			// Only in play mode; outside it the default index 2 stays.
 			if (Application.isPlaying)
@@ -412,7 +412,7 @@ namespace Components.UI.Views
 					}
 
 					// Saves right away so the purchase is stored.
-					GaveGame();
+					SaveGame();
 				}
 			}
 		}
@@ -424,9 +424,9 @@ namespace Components.UI.Views
 		/// </summary>
 		private int GetIndexOfNextToPayLevel()
 		{
-			for (int i = 0; i < _openLevels.Count - 1; i++)
+			for (int i = 0; i < _lockedLevels.Count - 1; i++)
 			{
-				if (_openLevels[i] == false && _openLevels[i + 1])
+				if (_lockedLevels[i] == false && _lockedLevels[i + 1])
 				{
 					return i + 1;
 				}
@@ -442,7 +442,7 @@ namespace Components.UI.Views
 		private void OnLevelFinished()
 		{
 			SetStars();
-			GaveGame();
+			SaveGame();
 			UpdateLeaderboard();
 
 			// The notice shows only when finishing level 2 while the flag is positive. Setting the
@@ -475,7 +475,7 @@ namespace Components.UI.Views
 		/// every non-null Level, sorts by Id and saves them as Version 1. Views without a Level are
 		/// left out of the save.
 		/// </summary>
-		private void GaveGame()
+		private void SaveGame()
 		{
 			var metas = new List<LevelMeta>();
 			foreach (var levelView in LevelViews)
@@ -746,7 +746,7 @@ namespace Components.UI.Views
 				else
 				{
 					Debug.Log("Load Scene");
-					SceneManager.LoadScene(2);
+					SceneManager.LoadScene(SceneIndex.WIP);
 				}
 			}, 1f));
 		}
@@ -762,7 +762,7 @@ namespace Components.UI.Views
 			StartCoroutine(Coroutines.MakeDelayRealtime(() => {
 				SetScreen(LoadingScreen);
 			}, () => {
-				SceneManager.LoadScene(2);
+				SceneManager.LoadScene(SceneIndex.WIP);
 			}, 1f));
 		}
 
@@ -820,9 +820,9 @@ namespace Components.UI.Views
 		    PlayerPrefs.SetInt("AdsFree", -1);
 
 		  // The amounts shown on these labels are fixed in code, not read from the store.
-		  ItemPurchaseLabel0.Text.Value = 700.ToString();
-		  ItemPurchaseLabel1.Text.Value = 1500.ToString();
-		  ItemPurchaseLabel2.Text.Value = 5000.ToString();
+		  ItemPurchaseLabel0.Text.Value = IAPManager.OfferN1Value.ToString();
+		  ItemPurchaseLabel1.Text.Value = IAPManager.OfferN2Value.ToString();
+		  ItemPurchaseLabel2.Text.Value = IAPManager.OfferN3Value.ToString();
 
 		  ItemPurchase0.Text.Value = product0.metadata.localizedPrice + " " + product0.metadata.isoCurrencyCode;
 		  ItemPurchase1.Text.Value = product1.metadata.localizedPrice + " " + product1.metadata.isoCurrencyCode;
