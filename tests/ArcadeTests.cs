@@ -1,4 +1,4 @@
-// Job 12, the arcade, through the example's scene 2: a run to the results, the ways back into the
+// The arcade, through the example's scene 2: a run to the results, the ways back into the
 // run, and the track rules the run rests on.
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 2: logic that runs without the frame loop (the language cycle, the grouping of levels into
+// Logic that runs without the frame loop (the language cycle, the grouping of levels into
 // pages of eight) and the story map's page lookups, driven through scene 1.
 using System.Collections.Generic;
 using System.Linq;

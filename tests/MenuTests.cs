@@ -1,4 +1,4 @@
-// Jobs 13 to 15 through the example's scenes 3 (the older main menu) and 4 and up (the older
+// The example's scenes 3 (the older main menu) and 4 and up (the older
 // level scenes): location pages, level lists and the way into a level; the shops and the arcade;
 // the in-level menu, the end of a level with its ad, a mid-level ad; the enemy spawner and the hint.
 using System;

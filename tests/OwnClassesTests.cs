@@ -1,5 +1,5 @@
-// Issue 4: the rules of the classes written this session (wallet, history, hub, cloud save data,
-// store transaction) and the camera shake joined to the first commit's code.
+// The rules of the project's own classes (wallet, history, hub, cloud save data,
+// store transaction) and the camera shake.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Jobs 1 to 3 through the example's scene 0: the start screen, the platform services and music.
+// The example's scene 0: the start screen, the platform services and music.
 using System;
 using System.IO;
 using System.Net;

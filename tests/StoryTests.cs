@@ -1,4 +1,4 @@
-// Jobs 4 to 11 through the example's scene 1: the story map, buying levels, playing, finishing and
+// The example's scene 1: the story map, buying levels, playing, finishing and
 // dying in a level, pause and settings, the character store and the coin shop.
 using System.Collections.Generic;
 using System.Linq;
