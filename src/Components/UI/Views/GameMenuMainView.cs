@@ -453,15 +453,7 @@ namespace Components.UI.Views
         private void ShowAd(string id)
         {
             // When the ad is not ready, nothing is shown and it counts as skipped.
-            if (Advertisement.IsReady(id))
-            {
-                var options = new ShowOptions { resultCallback = ResultCallback };
-                Advertisement.Show(id, options);
-            }
-            else
-            {
-                ResultCallback(ShowResult.Skipped);
-            }
+            AdvertisementHelper.ShowAdvertisement(id, ResultCallback);
         }
 
         /// <summary>
@@ -470,17 +462,7 @@ namespace Components.UI.Views
         /// </summary>
         private void ShowAd(string id, Action callback)
         {
-            if (Advertisement.IsReady(id))
-            {
-                var options = new ShowOptions { resultCallback = (show) =>
-                    { ResultCallback(show, callback); }
-                };
-                Advertisement.Show(id, options);
-            }
-            else
-            {
-                ResultCallback(ShowResult.Skipped, callback);
-            }
+            AdvertisementHelper.ShowAdvertisement(id, show => ResultCallback(show, callback));
         }
 
         /// <summary>
